@@ -1,0 +1,11 @@
+using System;
+
+namespace WelvaDex
+{
+    /// <summary>
+    /// Carries no data; the event itself is the signal.
+    /// </summary>
+    public class EventPrintDocumentArgs : EventArgs
+    {
+    }
+}
