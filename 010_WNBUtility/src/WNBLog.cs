@@ -10,6 +10,23 @@ namespace WNBUtility
         LL_SUB_FUNC = 2,
         LL_NORMAL_LOG = 3,
         LL_TRACE_LOG = 4,
+        FATAL = LL_SERIUS_ERROR,
+        ERROR = LL_SERIUS_ERROR,
+        Error = LL_SERIUS_ERROR,
+        ERR = LL_SERIUS_ERROR,
+        LOG_ERROR = LL_SERIUS_ERROR,
+        CP_ERROR = LL_SERIUS_ERROR,
+        LV_ERROR = LL_SERIUS_ERROR,
+        LELVE_ERROR = LL_SERIUS_ERROR,
+        EXCEPTION_ERROR = LL_SERIUS_ERROR,
+        LOG_ECEPTION = LL_SERIUS_ERROR,
+        WARNING = LL_SUB_FUNC,
+        LELVE_WARNING = LL_SUB_FUNC,
+        LOG_INFO = LL_NORMAL_LOG,
+        LV_DEF = LL_NORMAL_LOG,
+        LELVE_CORRECT = LL_NORMAL_LOG,
+        DEBUG = LL_TRACE_LOG,
+        MAX = LL_TRACE_LOG,
     }
     public class EnviObj
     {
