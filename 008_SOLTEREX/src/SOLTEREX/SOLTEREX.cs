@@ -1034,6 +1034,7 @@ namespace SOLTEREX
                 WSLog.WriteLog(m_enobj, "PB", LOG_LEVEL.CP_ERROR, "Permission false with path" + strFolderPath + ue.Message);
                 return false;
             }
+            catch (PlatformNotSupportedException) { } // no ACLs here (Mono on Linux): as with no rules
             return true;
         }
         #endregion //检测权限部分

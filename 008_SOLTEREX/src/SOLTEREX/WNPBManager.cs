@@ -59,7 +59,7 @@ namespace SOLTEREX
                     Guid tguid;
                     // Only subfolders named by a GUID are treated as notes. A GUID folder whose
                     // note cannot be read is left out of the list and stays on disk.
-                    if (Guid.TryParse(dir[i].ToString(), out tguid))
+                    if (Guid.TryParse(dir[i].Name, out tguid))
                     {
                         if (getNote(tguid, out note) == ePBCtrlReturn.S_OK)
                         {
@@ -69,7 +69,7 @@ namespace SOLTEREX
                     else
                     {
                         // 資料不完整
-                        DeleteDirectory(folder + dir[i].ToString());
+                        DeleteDirectory(folder + dir[i].Name);
                     }
                     //set list order by date
                     nts.Notes = new ObservableCollection<WNBNote>(nts.Notes.OrderByDescending(item => item.CreateTime));
@@ -359,7 +359,7 @@ namespace SOLTEREX
                     if (!CheckPageFormatOK(guidNote, pages.Pages[i].ID))
                     {
                         pages.Pages.RemoveAt(i);
-                        i = 0;
+                        i--;
                     }
                 }             //保留正確結果
             }
@@ -813,7 +813,7 @@ namespace SOLTEREX
                     if (!CheckTrackFormatOK(guidNote, guidPage, tracks.Tracks[i].ID))
                     {
                         tracks.Tracks.RemoveAt(i);
-                        i = 0;
+                        i--;
                     }
                 }             //保留正確結果
             }
@@ -984,7 +984,7 @@ namespace SOLTEREX
         /// <param name="guidPageDest">目的地的PAGE</param>
         /// <param name="guidTrackNew">搬遷後的Clip guid</param>
         /// <returns></returns>
-        public ePBCtrlReturn cutTrackTo(Guid guidNoteSrc, Guid guidPageSrc, Guid guidTrackSrc, Guid guidNoteDest, Guid guidPageDest, out Guid guidTrackNew, int? iDestIndexStart = null)
+        public ePBCtrlReturn cutTrackTo(Guid guidNoteSrc, Guid guidPageSrc, Guid guidTrackSrc, Guid guidNoteDest, Guid guidPageDest, ref Guid guidTrackNew, int? iDestIndexStart = null)
         {
             ePBCtrlReturn ret = ePBCtrlReturn.S_OK;
             // Moving within the same page returns S_FALSE and does nothing.
@@ -1036,7 +1036,7 @@ namespace SOLTEREX
         /// <param name="guidPageDest">目的地的PAGE</param>
         /// <param name="guidTrackNew">複製後的Clip guid</param>
         /// <returns></returns>
-        public ePBCtrlReturn copyTrackTo(Guid guidNoteSrc, Guid guidPageSrc, Guid guidTrackSrc, Guid guidNoteDest, Guid guidPageDest, out Guid guidTrackNew, int? iDestIndexStart = null)
+        public ePBCtrlReturn copyTrackTo(Guid guidNoteSrc, Guid guidPageSrc, Guid guidTrackSrc, Guid guidNoteDest, Guid guidPageDest, ref Guid guidTrackNew, int? iDestIndexStart = null)
         {
             ePBCtrlReturn ret = ePBCtrlReturn.S_OK;
             // Every recognition copied along with the track is re-pointed to this new track GUID.
@@ -1094,7 +1094,7 @@ namespace SOLTEREX
                     if (!CheckRecogFormatOK(guidNote, guidPage, recogs.Recogs[i].ID))
                     {
                         recogs.Recogs.RemoveAt(i);
-                        i = 0;
+                        i--;
                     }
                 }             //保留正確結果
             }
@@ -1739,14 +1739,14 @@ namespace SOLTEREX
 
                                 // Progress is counted only when a callback exists. The first page
                                 // sends START, the last sends COMPLETE, and the rest send RUNNING.
-                                // With 3 pages: START 1/3, RUNNING 2/3, COMPLETE 3/3. With a
-                                // single page, START is sent, not COMPLETE.
+                                // With 3 pages: START 1/3, RUNNING 2/3, COMPLETE 3/3. A single
+                                // page sends COMPLETE 1/1.
                                 if (onCopy != null)
                                 {
                                     ProgressChangeArgs arg = new ProgressChangeArgs();
                                     arg.iCurrent = copycount + 1;
                                     arg.iTotal = pages.Pages.Count;
-                                    if (bfirst)
+                                    if (bfirst && pages.Pages.Count > 1)
                                     {
                                         arg.eProgMsg = eProgressMsg.PROGRESSMSG_START;
                                         bfirst = false;
@@ -2192,8 +2192,8 @@ namespace SOLTEREX
                         arg.iCurrent = i + 1;
                         arg.iTotal = current;
                         // Uses the same START, RUNNING and COMPLETE rule as the copy. A single
-                        // subfolder reports START only.
-                        if (bfirst)
+                        // subfolder reports COMPLETE.
+                        if (bfirst && current > 1)
                         {
                             arg.eProgMsg = eProgressMsg.PROGRESSMSG_START;
                             bfirst = false;
@@ -2233,7 +2233,7 @@ namespace SOLTEREX
                 // Two forced collections, with a wait for a full collection, run before every
                 // move. Each move pays that cost.
                 GC.Collect();
-                GC.WaitForFullGCComplete();
+                try { GC.WaitForFullGCComplete(); } catch (NotImplementedException) { } // not in Mono
                 GC.Collect();
                 System.IO.Directory.Move(strSrcPath, strDestPath);
                 int count = 0;
