@@ -136,7 +136,7 @@ namespace pelleTor
         public void SetConnectDelegate(bool bAdd, EventHandler delgatefunc)
         {
             if (bAdd)
-                pegasusPen.OnConnect += new System.EventHandler(delgatefunc);
+                pegasusPen.OnConnect += delgatefunc;
             else
                 pegasusPen.OnConnect -= delgatefunc;
         }
@@ -150,7 +150,7 @@ namespace pelleTor
         public void SetDisconnectDelegate(bool bAdd, EventHandler delgatefunc)
         {
             if (bAdd)
-                pegasusPen.OnDisconnect += new System.EventHandler(delgatefunc);
+                pegasusPen.OnDisconnect += delgatefunc;
             else
                 pegasusPen.OnDisconnect -= delgatefunc;
         }
@@ -980,7 +980,7 @@ namespace pelleTor
                 Detect();
                 if (MyInkIsConnected())
                 {
-                    System.Windows.Interop.HwndSource.FromHwnd(hGWnd).RemoveHook(hsGHook);
+                    System.Windows.Interop.HwndSource.FromHwnd(hGWnd).RemoveHook((HwndSourceHook)hsGHook);
                 }
             }
         }
@@ -1109,6 +1109,6 @@ namespace pelleTor
         private int iPageCount;
 
         private PenEventChangeArgs pecGArgs;
-        private HwndSourceHook hsGHook;
+        private Delegate hsGHook; // a Delegate, so that MyInkCS loads where WPF does not (Mono)
     }
 }

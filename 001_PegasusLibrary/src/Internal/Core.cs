@@ -59,6 +59,7 @@ namespace Pegasus.Library.Internal
         private static ManualResetEvent DownloadManualResetEvent = new ManualResetEvent ( false );
         private static BackgroundWorker DownloadBackgroundWorker = new BackgroundWorker();
         private static BackgroundWorker DetectBackgroundWorker = new BackgroundWorker();
+        private static bool SyncDownloadCancelled = false;
         internal static bool IsInitialized = false;
 
         private static bool NextMoveIsPenDown = true;
@@ -972,12 +973,13 @@ namespace Pegasus.Library.Internal
 
         internal static Notebook DownloadSync(Components.PegasusPen PegasusPenComponent)
         {
-            // Runs the download on the calling thread, with no way to cancel; notebook is cleared
+            // Runs the download on the calling thread; notebook and the cancel flag are cleared
             // first.
             VerifyDeviceIsConnected();
 
             DownloadingComponent = PegasusPenComponent;
             notebook = null;
+            SyncDownloadCancelled = false;
             DoDownloadStarted();
 
             PenDevice.Download();
@@ -1032,14 +1034,15 @@ namespace Pegasus.Library.Internal
 
         internal static bool DownloadCancellationPending()
         {
-            return DownloadBackgroundWorker.CancellationPending;
+            return DownloadBackgroundWorker.CancellationPending || SyncDownloadCancelled;
         }
 
         internal static void StopDownload()
         {
-            // CancelAsync only raises a flag; completion is reported as cancelled at once, and the
-            // worker's own completion handler reports again when Download returns.
-            DownloadBackgroundWorker.CancelAsync();
+            // Only raises a flag: the worker's while it runs (cleared by RunWorkerAsync), otherwise
+            // the synchronous download's. Completion is reported as cancelled at once, and again
+            // when Download returns.
+            if (DownloadBackgroundWorker.IsBusy) DownloadBackgroundWorker.CancelAsync(); else SyncDownloadCancelled = true;
 
             DoDownloadCompleted(notebook, null, true);
         }

@@ -6,6 +6,7 @@ using System.IO;
 using System.IO.Compression;
 using WNBaseObject;
 using Google.ProtocolBuffers;
+using Proto;
 
 namespace ObroTix
 {
@@ -35,9 +36,13 @@ namespace ObroTix
         public enum WFCnvErr
         {
             SUCCESS = 0,
+            WFCNV_SUCCESS = 0,
+            WFCONNECT_SUCCESS = 0,
+            WF_CNV_ERR_NONE = 0,
             INTERNAL_FAIL = 1,
             PARAMETER_ERR = 2,
             DIALOG_CLOSE = 3,
+            WFCONNECT_CANCELE = 3,
             SERIALIIZE_FAIL = 4,
             DESERIALIIZE_FAIL = 5,
             NO_RECOG = 6,
@@ -251,7 +256,7 @@ namespace ObroTix
                 double lpWidth = 0d;
                 double lpHeight = 0d;
 
-                pelleTor.MyInkCS.GetInkVaildRgn(ref lpWidth, ref lpHeight);
+                pelleTor.MyInkCS.GetInkVaildRgn(out lpWidth, out lpHeight);
 
 		        // Each dimension becomes the stored size, but never less than the valid ink
 		        // region. For example, a stored width of 500 with a region width of 800 gives 800.
@@ -917,7 +922,7 @@ namespace ObroTix
         /// Starts an exchange carrying the given note. A failure in NoteToBuilder is reported as
         /// DESERIALIIZE_FAIL, not as the code NoteToBuilder returned.
         /// </summary>
-        public static WFCnvErr WNFileBuilderOpen(WNBNote wnbNote, out Exchange.Builder exNote)
+        public static WFCnvErr WNFileBuilderOpen(WNBNote wnbNote, ref Exchange.Builder exNote)
         {
             exNote = new Exchange.Builder();
             Note.Builder nbNote = new Note.Builder();

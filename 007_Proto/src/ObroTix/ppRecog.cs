@@ -454,8 +454,13 @@ namespace ObroTix
         public enum RecogCnvErr : int
         {
             SUCCESS = 0,
+            cnvNoError = 0,
+            RECOG_RET_OK = 0,
+            Success = 0,
             INTERNAL_FAIL = 1, //内部函数调用失败
+            Exception = 1,
             INIT_FAIL = 2, //库初始化失败
+            NotInit = 2,
             BACKWARDPHRASES_FAIL =3,
             RECOG_NULL = 4,//识别系统空指针
             ERROR = 5,//其他错误
@@ -513,7 +518,7 @@ namespace ObroTix
        /// </summary>
        /// <param name="wPage">输入的墨水串，输出OldOrder序列</param>
        /// <returns></returns>
-       public RecogCnvErr ReOrderInk(WNBPage wPage, WNBTrackPoints wTrack, out List<InkLineInfo> iliLines)
+       public RecogCnvErr ReOrderInk(WNBPage wPage, WNBTrackPoints wTrack, ref List<InkLineInfo> iliLines)
        {
            iliLines = null;
            if (!m_bInitSuccess)
@@ -873,7 +878,7 @@ namespace ObroTix
         }
 
           //指定区域识别
-        public RecogCnvErr RecognitionInFrame(WNBRectangle wRect, WNBTrackPoints pPage,out WNBRecogResult wResult, out WNBRectangle wNewRect, out int iErrcode)
+        public RecogCnvErr RecognitionInFrame(WNBRectangle wRect, WNBTrackPoints pPage,ref WNBRecogResult wResult, ref WNBRectangle wNewRect, ref int iErrcode)
         {
             iErrcode = -1;
             wNewRect = null;
@@ -1356,7 +1361,7 @@ namespace ObroTix
       /// Japanese counterpart of RecognitionInFrame, with identical bounds growth and frame
       /// offsetting.
       /// </summary>
-      public RecogCnvErr RecognitionInFrameJP(WNBRectangle wRect, WNBTrackPoints pPage, out WNBRecogResult wResult, out WNBRectangle wNewRect, out int iErrcode)
+      public RecogCnvErr RecognitionInFrameJP(WNBRectangle wRect, WNBTrackPoints pPage, ref WNBRecogResult wResult, ref WNBRectangle wNewRect, ref int iErrcode)
       {
           iErrcode = -1;
           wNewRect = null;

@@ -15,6 +15,7 @@ using System.Globalization;
 
 namespace ObroTix
 {
+    using Ink = Microsoft.Ink.Ink;
     public partial class ppRecog
     {
         #region 识别其他语种
@@ -69,7 +70,7 @@ namespace ObroTix
         /// </summary>
         /// <param name="aLcid"></param>
         /// <returns></returns>
-        public static bool EnabledLocalRecog(out int aLcid)
+        public static bool EnabledLocalRecog(ref int aLcid)
         {
             aLcid = -1;
             try
@@ -224,7 +225,7 @@ namespace ObroTix
         /// other LCID is recognized line by line with the system recognizer, splitting words on
         /// spaces and ordering them by left edge.
         /// </summary>
-        public RecogCnvErr RecogOtherLanguage(int Lcid, WNBRectangle wRect, WNBTrackPoints wPage, out WNBRecogResult wResult, out WNBRectangle wNewRect)
+        public RecogCnvErr RecogOtherLanguage(int Lcid, WNBRectangle wRect, WNBTrackPoints wPage, ref WNBRecogResult wResult, ref WNBRectangle wNewRect)
         {
             if (LcidIsJpKoTwSc(Lcid))
             {

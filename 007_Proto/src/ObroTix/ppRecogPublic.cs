@@ -14,17 +14,17 @@ using WNBaseObject;
 
 namespace ObroTix
 {
+    using Ink = Microsoft.Ink.Ink;
     public partial class ppRecog
     {
         #region 辅助方法
         /// <summary>
         /// Keeps the strokes fully inside wRect, reorders them into lines, and builds one Strokes
-        /// collection per line. Returns true with aLineStrokes null when no stroke qualifies, which
-        /// callers do not check before reading Count.
+        /// collection per line. Returns true with no lines when no stroke qualifies.
         /// </summary>
         private bool CreateInkStrokes(WNBTrackPoints wPage, WNBRectangle wRect, Ink theInks, out List<Strokes> aLineStrokes)
         {
-            aLineStrokes = null;
+            aLineStrokes = new List<Strokes>();
             // Converts the edge-based WNBRectangle to a WPF Rect of position plus size.
             Rect wRectTemp = new Rect(wRect.left, wRect.top, wRect.right - wRect.left, wRect.buttom - wRect.top);
             Rect wRectTemp2 = new Rect();

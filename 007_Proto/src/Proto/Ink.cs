@@ -49,7 +49,7 @@ namespace Proto {
       // The Base descriptor must be listed because Ink fields use its Rect, Color and Size types.
       pbd::FileDescriptor.InternalBuildGeneratedFileFrom(descriptorData,
           new pbd::FileDescriptor[] {
-          	global::Proto.BaseStruct.Base.Descriptor, 
+          	global::BaseStruct.Base.Descriptor, 
           }, assigner);
     }
     #endregion

@@ -376,7 +376,7 @@ namespace Pegasus.Components
 		/// <param name="Sin_α">Sine of rotation angle.</param>
 		public void SetCalibration(int ScaleX, int OffsetX, int ScaleY, int OffsetY, int Cos_α, int Sin_α)
 		{
-			PenDevice dev = Core.PenDevice;
+			IPenDevice dev = Core.PenDevice;
 			if (Core.PenDevice != null)
 				Core.PenDevice.SetCalibration(ScaleX, OffsetX, ScaleY, OffsetY, Cos_α, Sin_α);
 		}
