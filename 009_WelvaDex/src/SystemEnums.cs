@@ -18,6 +18,22 @@ namespace WelvaDex
         CMOpenNote = 14,
         CMRecogHistory = 15,
         CMPrintPages = 16,
+        CMD_CHANGE_VIEW_MODE = CMSWitchView,
+        CMD_EDIT_RECOG_RESULT = CMEditRecogResult,
+        CMD_DOWNLOAD_TRACK_FROM_DONGLE = CMDownloadTrack,
+        CMD_CLEAR_TRACK_FROM_DONGLE = CMClearTrack,
+        CMD_IMPORT_WN_FILE = CMImportWN,
+        CMD_EXPORT_SELECTED_PAGES = CMExportPages,
+        CMD_EXPORT_NOTE = CMExportNote,
+        CMD_SEND_MAIL_SELECTED_PAGES = CMSendMailPages,
+        CMD_SEND_MAIL_NOTE = CMSendMailNote,
+        CMD_SEND_MAIL_WORD = CMSendMailWord,
+        CMD_SET_NOTE_PROPERTY = CMSetNotePropty,
+        CMD_ABOUT = CMAbout,
+        CMD_HELP = CMHelp,
+        CMD_OPEN_NOTE = CMOpenNote,
+        CMD_SHOW_RECOG_HISTORY = CMRecogHistory,
+        CMD_PRINT_PAGES = CMPrintPages,
     }
 
     public enum CollectionArgAction
@@ -25,6 +41,12 @@ namespace WelvaDex
         ADD = 1,
         Modify = 2,
         Delete = 3,
+        Add = ADD,
+        eNew = ADD,
+        UPD = Modify,
+        eEdit = Modify,
+        REMOVE = Delete,
+        eDelete = Delete,
     }
 
     public enum FileType
@@ -32,6 +54,12 @@ namespace WelvaDex
         FT_JPG = 1,
         FT_PDF = 2,
         FT_WorldNote = 3,
+        FT_FILE_JPG = FT_JPG,
+        FT_FILE_PDF = FT_PDF,
+        FT_FILE_WORLDNOTE = FT_WorldNote,
+        PNG = FT_JPG,
+        PDF = FT_PDF,
+        WN = FT_WorldNote,
     }
 
     public enum PageModeSelected
@@ -39,6 +67,8 @@ namespace WelvaDex
         PMS_NONE = 0,
         PMS_Single = 1,
         PMS_Multi = 2,
+        EDIT_MANUSCRIPT = PMS_Single,
+        CLIENT = PMS_Multi,
     }
 
     /// <summary>
@@ -54,6 +84,17 @@ namespace WelvaDex
         WCPF_DEFAULT_WORK_PROJECT = 5,
         WCPF_DEFAULT_EXPORT = 6,
         WCPF_NOTE_TEMPLATE = 7,
+        APP_DATA = WCPF_DEFAULT_WORK_PROJECT,
+        UserData = WCPF_DEFAULT_WORK_PROJECT,
+        ID_PATH_USER = WCPF_DEFAULT_WORK_PROJECT,
+        TEMP = WCPF_DEFAULT_WORK_PROJECT,
+        PFID_AIEMTMP = WCPF_DEFAULT_WORK_PROJECT,
+        PALM_INK_PACKAGE_PATH = WCPF_DEFAULT_WORK_PROJECT,
+        eWNBZIP = WCPF_DEFAULT_WORK_PROJECT,
+        USER_INK_PACKAGE_PATH = WCPF_DEFAULT_EXPORT,
+        ID_PATH_SHARE_PDF = WCPF_DEFAULT_EXPORT,
+        PF_JPEGCACHE = WCPF_DEFAULT_EXPORT,
+        eSAMPLE = WCPF_NOTE_TEMPLATE,
     }
 
     /// <summary>
@@ -67,6 +108,7 @@ namespace WelvaDex
         WCP_TEMP_DATA = 3,
         WCP_TEMP_PATH = 4,
         WCP_SETTING = 5,
+        RECOG = WCP_TEMP_PATH,
     }
 
     /// <summary>
@@ -84,6 +126,10 @@ namespace WelvaDex
         SSVM_MULTIPAGES = 1,
         SSVM_PEN = 2,
         SSVM_MANAGER = 3,
+        VM_INKEDIT = SSVM_SINGLEPAGE,
+        VM_SPAGE = SSVM_MULTIPAGES,
+        VM_PENWRITE = SSVM_PEN,
+        VM_MPAGE = SSVM_MANAGER,
     }
 
     public enum ViewMode
@@ -93,6 +139,21 @@ namespace WelvaDex
         VM_Pages = 2,
         VM_Pen = 3,
         VM_InkEdit = 4,
+        VM_Main = VM_NoteManager,
+        VM_NOTEEXPLORER = VM_NoteManager,
+        SINGLE = VM_NoteManager,
+        Page = VM_NoteManager,
+        VM_PAGEEXPLORER = VM_Pages,
+        PAGE = VM_Pages,
+        PageView = VM_Pages,
+        MULTI = VM_Pages,
+        SMALL = VM_Pages,
+        PAGE_EDIT = VM_Pages,
+        VM_NotePen = VM_Pen,
+        PEN = VM_Pen,
+        PenWrite = VM_Pen,
+        INK = VM_InkEdit,
+        PENMODE = VM_InkEdit,
     }
 
     /// <summary>
@@ -132,5 +193,8 @@ namespace WelvaDex
         TURKISH = 1055,
         INDONESIAN = 1057,
         UKRAINIAN = 1058,
+        WCUI_CHAR_SET_CHT = CHINESE_TC,
+        Chinese = CHINESE_TC,
+        WCUI_CHAR_SET_CHS = CHINESE_SC,
     }
 }

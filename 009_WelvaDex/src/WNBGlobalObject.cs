@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.Windows;
 using WNBaseObject;
-using WNBEvent;
 using WNBUtility;
 
 
@@ -261,7 +260,7 @@ namespace WelvaDex
 
             try
             {
-                WCSetting.GetValue(strFile, "IEFunc", "ImportNoteSeq", ref this.m_setting.ImportNoteSeq);
+                WCSetting.GetValue(strFile, "IEFunc", "ImportNoteSeq", out this.m_setting.ImportNoteSeq);
             }
             catch (Exception)
             {
@@ -269,7 +268,7 @@ namespace WelvaDex
             }
             try
             {
-                WCSetting.GetValue(strFile, "IEFunc", "LastImportExportPath", ref this.m_setting.LastImportExportPath);
+                WCSetting.GetValue(strFile, "IEFunc", "LastImportExportPath", out this.m_setting.LastImportExportPath);
             }
             catch (Exception)
             {
@@ -277,7 +276,7 @@ namespace WelvaDex
             }
             try
             {
-                WCSetting.GetValue(strFile, "IEFunc", "IsFirstRun", ref this.m_setting.IsFirstRun);
+                WCSetting.GetValue(strFile, "IEFunc", "IsFirstRun", out this.m_setting.IsFirstRun);
             }
             catch (Exception)
             {
@@ -285,7 +284,7 @@ namespace WelvaDex
             }
             try
             {
-                WCSetting.GetValue(strFile, "IEFunc", "IsShowRegMsg", ref this.m_setting.IsShowRegMsg);
+                WCSetting.GetValue(strFile, "IEFunc", "IsShowRegMsg", out this.m_setting.IsShowRegMsg);
             }
             catch (Exception)
             {
@@ -293,7 +292,7 @@ namespace WelvaDex
             }
             try
             {
-                WCSetting.GetValue(strFile, "IEFunc", "IsHaveSampleNote", ref this.m_setting.IsHaveSampleNote);
+                WCSetting.GetValue(strFile, "IEFunc", "IsHaveSampleNote", out this.m_setting.IsHaveSampleNote);
             }
             catch (Exception)
             {
@@ -674,6 +673,7 @@ namespace WelvaDex
             {
                 m_bDougleCnt = value;
                 UpdateOperableStatus();
+                WNSystem.GetSystem().GetEvent().NotifyDougleConnectChanged(this, value);
             }
             get
             {
@@ -760,8 +760,8 @@ namespace WelvaDex
                     uint pageCount = 0;
                     if (WNSystem.GetSystem().GetGrobalFileSystem() != null)
                     {
-                        WNBNotes notes;
-                        WNSystem.GetSystem().GetGrobalFileSystem().getNotes(out notes);
+                        WNBNotes notes = null;
+                        WNSystem.GetSystem().GetGrobalFileSystem().getNotes(ref notes);
                         if (notes != null)
                         {
                             if (notes.Notes.Count > 0)
@@ -921,8 +921,8 @@ namespace WelvaDex
                         Opreateable.IsZoomVisibleFit = true;
 
                         Opreateable.IsRunRecog = true;
-                        PBRecogsInfo recogs;
-                        WNSystem.GetSystem().GetGrobalFileSystem().getRecogsInfo(selPage.BelongNoteID, selPage.ID, out recogs);
+                        PBRecogsInfo recogs = null;
+                        WNSystem.GetSystem().GetGrobalFileSystem().getRecogsInfo(selPage.BelongNoteID, selPage.ID, ref recogs);
                         pagecount = recogs.Recogs.Count;
 
 

@@ -152,6 +152,9 @@ namespace WelvaDex
             SI_SUCCESS = 0,
             ER_IS_OBJECT_INFO_INITFAIL = 1,
             ER_NO_RIGHT_TO_WRITE_FILE = 2,
+            SYS_SUCCESS = SI_SUCCESS,
+            SYS_DENY_STARTWND = ER_IS_OBJECT_INFO_INITFAIL,
+            SYS_DENY_PERMISSION = ER_NO_RIGHT_TO_WRITE_FILE,
         }
 
         ///Create Date:2012/9/25 
