@@ -1,11 +1,7 @@
 using System.Windows;
 using System.Windows.Ink;
-using ppMyInk;
-using WNStrokeRVer02;
 using ObroTix;
 using WNBUtility;
-using WNDebugLog;
-using WNTouch;
 
 namespace CalnoZo {
     /// <summary>
@@ -25,7 +21,11 @@ namespace CalnoZo {
         DELETE_ALL,    //刪除全部
         DELETE_LAST_ONE,//刪除最後一筆
         INSERT,        //插入一筆命令
-        FORSAKE        //捨棄一筆命令
+        FORSAKE,       //捨棄一筆命令
+        Delete = DELETE,
+        ClearAll = DELETE_ALL,
+        DeleteAll = DELETE_LAST_ONE,
+        Insert = INSERT
     };   
 
     /// <summary>
@@ -35,7 +35,9 @@ namespace CalnoZo {
         HAND = 0,
         PEN = 1,
         MOUSEPEN = 2,
-        CLEAR = 3
+        CLEAR = 3,
+        Pen = PEN,
+        Erase = CLEAR
     }
 
     public enum MsgType {
@@ -58,7 +60,9 @@ namespace CalnoZo {
         INSERT_FAIL = 6,
         UNDO_FAIL = 7,
         REDO_FAIL = 8,
-        REORDER_FAIL = 9
+        REORDER_FAIL = 9,
+        Success = SUCCESS,
+        Exception = INSERT_FAIL
     };
 
 }

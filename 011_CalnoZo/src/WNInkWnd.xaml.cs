@@ -1462,7 +1462,9 @@ namespace CalnoZo
             RPanel.OKBtn.Visibility = System.Windows.Visibility.Hidden;
             RPanel.CancelBtn.Visibility = System.Windows.Visibility.Hidden;
             // The OK and Cancel buttons are added to the canvas hidden. The children that are not
-            // mouse-pen lines are kept later on.
+            // mouse-pen lines are kept later on. On the first entry they still sit in ImagePanel2,
+            // where the ClientR constructor put them.
+            RPanel.ImagePanel2.Children.Clear();
             RPanel.ImagePanel.Children.Add(RPanel.OKBtn);
             RPanel.ImagePanel.Children.Add(RPanel.CancelBtn);
             RPanel.ImagePanel2.IsHitTestVisible = false;
@@ -1579,10 +1581,12 @@ namespace CalnoZo
         }
 
         /// <summary>
-        /// The progress dialog stays open until OnTimeLoaddEvent closes it.
+        /// The progress dialog stays open until OnTimeLoaddEvent closes it. On the first entry
+        /// both Init and OnEnterPenWnd queue this, so a dialog already open is closed first.
         /// </summary>
         private void RunDrawAllInk()
         {
+            CloseWaitDlg();
             m_WaitDlg = new WNWatiProgressDlg();
             m_WaitDlg.Owner = this;
             m_WaitDlg.Show();
@@ -1759,6 +1763,7 @@ namespace CalnoZo
             m_MyInk = GetSystem().GetMyInk();
             if (m_MyInk != null)
             {
+                m_MyInk.OnPenEventChange -= PenEventChange;
                 m_MyInk.OnPenEventChange += PenEventChange;
             }
             else

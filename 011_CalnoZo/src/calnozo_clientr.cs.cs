@@ -300,8 +300,7 @@ namespace CalnoZo
 
         public CalnoZo_ClientR()
         {
-            // GetCurResource has to run before the cursor fields are used below; a missing
-            // resource leaves that cursor null.
+            // GetCurResource has to run before the cursor fields are used below.
             this.InitializeComponent();
 
             this.GetCurResource();
@@ -1771,7 +1770,7 @@ namespace CalnoZo
         {
             if (this._clp != null)
             {
-                Int32Rect clippingRectangle = this._clp.ClippingRectangle;
+                Rect clippingRectangle = this._clp.ClippingRectangle;
             }
         }
 
