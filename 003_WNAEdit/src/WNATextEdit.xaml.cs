@@ -127,7 +127,7 @@ namespace WNAEdit
                     double ddWidth = 0;
                     double ddHeight = 0;
 
-                    InkImg.ImgSource = WNBUtility.ImageTrans.loadPic(rt.CropImageFile, ref ddWidth, ref ddHeight);
+                    InkImg.ImgSource = WNBUtility.ImageTrans.loadPic(rt.CropImageFile, out ddWidth, out ddHeight);
 
                     InkImg.Box.Width = ddWidth;
                     InkImg.Box.Height = ddHeight;
@@ -178,8 +178,8 @@ namespace WNAEdit
         /// </summary>
         private void SetXScaleSmall()
         {
-            double ddX = A4_WIDTH / m_Page.Width;
-            double ddY = A4_HEIGHT / m_Page.Height;
+            double ddX = (double)A4_WIDTH / m_Page.Width;
+            double ddY = (double)A4_HEIGHT / m_Page.Height;
 
             // Uses the smaller of the two A4 ratios. For a page of 1240 x 1754 both ratios are 2,
             // and the scale becomes 1.

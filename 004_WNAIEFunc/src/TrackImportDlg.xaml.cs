@@ -722,8 +722,8 @@ namespace WNAIEFunc
                     break;
                 default:
                     string sHStr = GetString(MLG_WNAIEFUNC.strID.ID_DOWNLOAD_UNSUCCESS);
-                    string sTitStr = GetString(MLG_WNAIEFUNC.strID.ID_MESSAGE);
-                    GetSystem().ShowMessageBox(sHStr, sTitStr, MessageBoxButton.OK, this);
+                    string sHTitStr = GetString(MLG_WNAIEFUNC.strID.ID_MESSAGE);
+                    GetSystem().ShowMessageBox(sHStr, sHTitStr, MessageBoxButton.OK, this);
                     break;
             }
             GetSystem().GetEvent().NotifyDownloading(this, false);

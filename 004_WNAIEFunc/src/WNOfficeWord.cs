@@ -44,18 +44,21 @@ namespace WNAIEFunc
                 }
                 catch
                 {
-                    string sMSG = GetString(MLG_WNAIEFUNC.strID.ID_MESSAGE);
-                    string sMsg1 = GetString(MLG_WNAIEFUNC.strID.ID_WORD_WFAIL);
-                    System.Windows.MessageBox.Show(sMsg1, sMSG);
+                    ShowFail(MLG_WNAIEFUNC.strID.ID_WORD_WFAIL);
                 }
                 
             }
             catch
             {
-                string sMSG = GetString(MLG_WNAIEFUNC.strID.ID_MESSAGE);
-                string sMsg1 = GetString(MLG_WNAIEFUNC.strID.ID_WORD_WFAIL);
-                System.Windows.MessageBox.Show(sMsg1, sMSG);
+                ShowFail(MLG_WNAIEFUNC.strID.ID_WORD_OFAIL);
             }
+        }
+
+        private static void ShowFail(MLG_WNAIEFUNC.strID sID)
+        {
+            string sMSG = GetString(MLG_WNAIEFUNC.strID.ID_MESSAGE);
+            string sMsg1 = GetString(sID);
+            System.Windows.MessageBox.Show(sMsg1, sMSG);
         }
     }
 }

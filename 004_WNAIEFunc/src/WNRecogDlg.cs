@@ -22,6 +22,7 @@ namespace WNAIEFunc
         public enum RecogErr
         {
             SUCCESS = 0,
+            NoError = SUCCESS,
             DB_FAIL = 1,
             IMAGE_SAVE_FAIL = 2,
             RECOG_LIB_ERR = 3,
@@ -82,8 +83,8 @@ namespace WNAIEFunc
             this.InitializeComponent();
             rRecogLib = GetSystem().GetRecog();
             m_wnbpGManager = GetSystem().GetGrobalFileSystem();
-            m_gPageID = GetSystem().GetGrobalFileSystem().SelectedPage;
-            m_gNoteID = GetSystem().GetGrobalFileSystem().SelectedNote;
+            m_gPageID = GetSystem().GetGrobalFileSystem().SelectedPage.ID;
+            m_gNoteID = GetSystem().GetGrobalFileSystem().SelectedNote.ID;
             m_jJpgLib = GetSystem().GetJpgLib();
             m_wRect = wRect;
             SetRecognType(cLanguage);

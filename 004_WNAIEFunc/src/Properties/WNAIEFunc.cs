@@ -66,6 +66,8 @@ namespace WNAIEFunc
 
     public class MLG_WNAIEFUNC
     {
+        public const string CMultiLanguageFileName = "WNAIEFUNC.MLG";
+
         public enum strID
         {
 
@@ -248,7 +250,9 @@ namespace WNAIEFunc {
         public enum SaveType
         {
             NEWNOTE,
-            APPEND
+            APPEND,
+            NewNote = NEWNOTE,
+            AddToNote = APPEND
         }
 
         public bool bISCancel;
@@ -354,6 +358,20 @@ namespace Microsoft.Office.Interop.Word
         [DispId(0)]
         [return: MarshalAs(UnmanagedType.BStr)]
         string Text { [DispId(0)] [return: MarshalAs(UnmanagedType.BStr)] get; [param: In, MarshalAs(UnmanagedType.BStr)] [DispId(0)] set; }
+    }
+
+    [ComImport, Guid("00020970-0000-0000-C000-000000000046"), CoClass(typeof(ApplicationClass))]
+    public interface Application
+    {
+        [DispId(6)]
+        Documents Documents { [DispId(6)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+        [DispId(23)]
+        bool Visible { [DispId(23)] get; [param: In] [DispId(23)] set; }
+    }
+
+    [ComImport, Guid("0002096B-0000-0000-C000-000000000046")]
+    public interface Document : _Document
+    {
     }
 
     [ComImport, Guid("0002096B-0000-0000-C000-000000000046"), DefaultMember("Name"), TypeIdentifier]
