@@ -1,6 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using WNBaseUI;
+using WNABaseUI;
 using WelvaDex;
 
 namespace TorviRa

@@ -662,12 +662,13 @@ namespace TorviRa
             if ((GetSystem().GetGrobalFileSystem().SelectedPages != null) && (GetSystem().GetGrobalFileSystem().SelectedPages.Pages != null))
             {
                 WNBPageBase selectPage = GetSystem().GetGrobalFileSystem().SelectedPage;
-                int index = GetSystem().GetGrobalFileSystem().getPageIndex(selectPage.BelongNoteID, selectPage.ID);
+                int index = GetSystem().GetGrobalFileSystem().getPageIndex(GetSystem().GetGrobalFileSystem().SelectedNote.ID, selectPage.ID);
 
                 if (index > 0)
                 {
                     // The index from getPageIndex is applied to m_PageInfo.Pages, so both must
-                    // follow the same page order.
+                    // follow the same page order. It is looked up in the shown note, so a page
+                    // still selected from another note gives -1 and Pages[0] is selected.
                     UpDateLeftImage(m_PageInfo.Pages[index]);
 
                     DirectoryList.SelectedItem = m_PageInfo.Pages[index];
@@ -730,7 +731,7 @@ namespace TorviRa
                     if (list.Count == count)
                     {
                         aAction.guids = list;
-                        aAction.action = Action.CUT;
+                        aAction.action = WNBaseObject.Action.CUT;
                         aAction.BelongNoteID = GetSystem().GetGrobalFileSystem().SelectedNote.ID;
                         GetSystem().GetGlobalObject().WorldNote_PageIDs = aAction;
                         GetSystem().GetGlobalObject().WorldNote_NoteIDs = null;
@@ -781,7 +782,7 @@ namespace TorviRa
                     if (list.Count == count)
                     {
                         aAction.guids = list;
-                        aAction.action = Action.COPY;
+                        aAction.action = WNBaseObject.Action.COPY;
                         aAction.BelongNoteID = GetSystem().GetGrobalFileSystem().SelectedNote.ID;
                         GetSystem().GetGlobalObject().WorldNote_PageIDs = aAction;
                         GetSystem().GetGlobalObject().WorldNote_NoteIDs = null;
@@ -822,7 +823,7 @@ namespace TorviRa
                             return false;
                         }
 
-                        if (aAction.action == Action.COPY)
+                        if (aAction.action == WNBaseObject.Action.COPY)
                         {
                             WNBPasteProgressDlg pasteProgress = new WNBPasteProgressDlg();
                             pasteProgress.iPageNum = aAction.guids.Count;
@@ -850,7 +851,7 @@ namespace TorviRa
                                 return false;
                             }
                         }
-                        else if (aAction.action == Action.CUT)
+                        else if (aAction.action == WNBaseObject.Action.CUT)
                         {
                             // Cut pages cannot be pasted back into their own note. The pending cut
                             // is dropped and the Cutable marks are cleared.
@@ -911,7 +912,7 @@ namespace TorviRa
             MessageBoxResult result;
             int count = 0;
 
-            if ((GetSystem() != null) && (GetSystem().GetGrobalFileSystem() != null) && (GetSystem().GetGrobalFileSystem().SelectNotes != null))
+            if ((GetSystem() != null) && (GetSystem().GetGrobalFileSystem() != null) && (GetSystem().GetGrobalFileSystem().SelectedPages != null))
             {
                 count = GetSystem().GetGrobalFileSystem().SelectedPages.Pages.Count;
                 if (count > 0)

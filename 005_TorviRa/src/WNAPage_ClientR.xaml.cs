@@ -142,6 +142,12 @@ namespace TorviRa
         {
             if (!m_isCrop)
             {
+                // A double click on the page opens it in the ink editor (CalnoZo.WNInkWnd).
+                if (e.ClickCount == 2)
+                {
+                    GetSystem().GetCommand().RunSwitchViewMode(ViewMode.INK);
+                    return;
+                }
                 Point pos = e.GetPosition(myScrollView);
                 // Presses outside the viewport are ignored so the scrollbars keep working. Note
                 // that X uses <= and Y uses <.
@@ -182,6 +188,8 @@ namespace TorviRa
             {
                 AdornerLayer aly = AdornerLayer.GetAdornerLayer(_felCur);
                 aly.Remove(_clp);
+                _felCur = null;
+                _clp = null;
             }
 
             // This clears the global crop flag that the image cursor trigger and other views read.

@@ -690,7 +690,7 @@ namespace WorldNote
             {
                 int right = 0;
                 int bottom = 0;
-                mGMyInks.GetOnlineRightBottom(ref right, ref bottom);
+                mGMyInks.GetOnlineRightBottom(out right, out bottom);
                 // Integer division can leave a remainder. For example, a bottom of 1010 gives
                 // 50-pixel rows, and row 19 would end at 999.
                 int lineHeight = bottom / iInkLineCount;

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Media;
 using System.Windows.Automation;
 using System.Windows.Input;
-using WorldNote.Resource;
 using WelvaDex;
 using WNBaseObject;
 

@@ -398,11 +398,7 @@ namespace WorldNote
             }
             switch (vm)
             {
-                // VM_Main is handled as the note manager, but m_CurrViewMode stores VM_Main, so
-                // the later checks that compare against VM_NoteManager (export, mail, edit menu)
-                // treat it as neither view.
                 case ViewMode.VM_NoteManager:
-                case ViewMode.VM_Main:
                     {
                         ChangeToNoteManager();
                     }

@@ -1,29 +1,22 @@
 namespace WorldNote
 {
     using System;
-    using System.CodeDom.Compiler;
     using System.Collections.Generic;
-    using System.ComponentModel;
-    using System.Diagnostics;
     using System.Windows;
     using System.Windows.Controls;
     using WNBaseObject;
     using WelvaDex;
 
-    [GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
-    public class RecogHistoryWnd : System.Windows.Window, System.Windows.Markup.IComponentConnector
+    public partial class RecogHistoryWnd : System.Windows.Window
     {
-        private bool _contentLoaded;
-        internal RecogHistoryWnd MainWnd;
         private MLG_MAINDLG m_Mlg;
-        internal System.Windows.Controls.StackPanel RecogResult;
 
         public RecogHistoryWnd(Guid guidnote, Guid guidpage)
         {
             this.m_Mlg = new MLG_MAINDLG();
             this.InitializeComponent();
             PBRecogsInfo info = null;
-            this.GetSystem().GetGrobalFileSystem().getRecogsInfo(guidnote, guidpage, out info);
+            this.GetSystem().GetGrobalFileSystem().getRecogsInfo(guidnote, guidpage, ref info);
             List<string> listResult = this.GetListResult(guidnote, guidpage, info);
             for (int i = listResult.Count - 1; i >= 0; i--)
             {
@@ -48,7 +41,7 @@ namespace WorldNote
                 bool flag = false;
                 string str = "";
                 WNBRecogResult result = null;
-                this.GetSystem().GetGrobalFileSystem().getRecog(guidnote, guidpage, recogs.Recogs[j].ID, out result);
+                this.GetSystem().GetGrobalFileSystem().getRecog(guidnote, guidpage, recogs.Recogs[j].ID, ref result);
                 if ((result != null) && (result.Lines != null))
                 {
                     for (int i = 0; i < result.Lines.Count; i++)
@@ -77,36 +70,6 @@ namespace WorldNote
             return list;
         }
 
-        [DebuggerNonUserCode, GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
-        public void InitializeComponent()
-        {
-            if (!this._contentLoaded)
-            {
-                this._contentLoaded = true;
-                Uri resourceLocator = new Uri("/WorldNote;component/recoghistorywnd.xaml", UriKind.Relative);
-                Application.LoadComponent(this, resourceLocator);
-            }
-        }
-
-        [DebuggerNonUserCode, GeneratedCode("PresentationBuildTasks", "4.0.0.0"), EditorBrowsable(EditorBrowsableState.Never)]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target)
-        {
-            switch (connectionId)
-            {
-                case 1:
-                    this.MainWnd = (RecogHistoryWnd)target;
-                    break;
-
-                case 2:
-                    this.RecogResult = (StackPanel)target;
-                    break;
-
-                default:
-                    this._contentLoaded = true;
-                    break;
-            }
-        }
-
         private void RecogBtn_Delete(object sender, RoutedEventArgs e)
         {
             Button button = e.Source as Button;
@@ -122,7 +85,7 @@ namespace WorldNote
         {
             HistoryUIElement element = e.OriginalSource as HistoryUIElement;
             WNBRecogResult result = null;
-            this.GetSystem().GetGrobalFileSystem().getRecog(element.NoteID, element.PageID, element.RecogID, out result);
+            this.GetSystem().GetGrobalFileSystem().getRecog(element.NoteID, element.PageID, element.RecogID, ref result);
             this.Close();
             this.GetSystem().GetCommand().RunEditRecogResult(result);
         }
