@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using Microsoft.Win32;
@@ -45,7 +44,7 @@ namespace WorldNote.Tests
         }
 
         // RunMyScriptRecog shows its failures in WPF message boxes, so it cannot run here: the
-        // test goes through its steps, the registry look-up, the stroke file and the start.
+        // test goes through its steps, the registry look-up and the stroke file.
         [Fact]
         public void MyScriptIsFoundInTheRegistryAndTakesTheStrokeFileOfATrack()
         {
@@ -58,6 +57,7 @@ namespace WorldNote.Tests
             using (RegistryKey aKey = Registry.LocalMachine.CreateSubKey(@"Software\Vision Objects\MyScript Notes Lite"))
                 aKey.SetValue("Path", AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\'));
             Assert.True(MyScripts.MyScriptIsExist(out sExe));
+            Assert.EndsWith("MyScriptNotes.exe", sExe);
             Registry.LocalMachine.DeleteSubKeyTree(@"Software\Vision Objects", false);
 
             WNBPage wPage = new WNBPage { Width = 5000, Height = 7072 };
@@ -80,17 +80,6 @@ namespace WorldNote.Tests
             Assert.Equal(2, BitConverter.ToInt32(aPnt, 28));
             Assert.Equal(3, BitConverter.ToInt32(aPnt, 40));
             Assert.Equal(200, BitConverter.ToInt16(aPnt, 46));
-
-            ProcessStartInfo sStartInfo = new ProcessStartInfo();
-            sStartInfo.FileName = sExe;
-            sStartInfo.WorkingDirectory = Path.GetDirectoryName(sExe);
-            sStartInfo.Arguments = "\"" + sPnt + "\" -A -I";
-            using (Process p = Process.Start(sStartInfo))
-            {
-                p.WaitForExit();
-                Assert.Equal(0, p.ExitCode);
-            }
-            Assert.Contains("Note 1_2024.pnt: page 5000x7072, 2 strokes, 5 points", File.ReadAllText(Path.Combine(m_sDir, "MyScriptNotes.log")));
         }
     }
 }

@@ -21,11 +21,7 @@ namespace WorldNote.Tests
         [Fact]
         public void SaveReplacesThePagesTrackAndRemakesItsPicture()
         {
-            XGlobalStorage.SetGlobalX(new XGlobalStorage(null));
-            WNBProject project = new WNBProject();
-            project.Initial(Path.Combine(Path.GetTempPath(), "wn011_" + Guid.NewGuid().ToString("N")) + "/");
-            WNBGrobalFileManager store = new WNBGrobalFileManager(project.GetPath(ProjectFolderID.WCP_DATA), null);
-            Assert.True(store.Init());
+            WNBGrobalFileManager store = WelvaDexTests.NewStore(out _);
             WNBNote note = new WNBNote { ID = Guid.NewGuid(), Name = "n", Description = "", KeyWord = "", CreateTime = DateTime.Now, ModifyTime = DateTime.Now };
             Assert.Equal(ePBCtrlReturn.OK, store.addNote(note));
             WNBPage page = new WNBPage { ID = Guid.NewGuid(), BelongNoteID = note.ID, Width = 10000, Height = 14145 };

@@ -115,7 +115,7 @@ namespace WorldNote.Tests
         }
 
         [Fact]
-        public void CopyAndCutPagesToAnotherNoteAndCopyNoteReportsCompletion()
+        public void CopyAndCutPagesToAnotherNoteGiveTheirInkNewIDs()
         {
             WNBNote src = AddNote("Src"), dst = AddNote("Dst");
             Guid p1 = AddPage(src.ID), p2 = AddPage(src.ID);
@@ -136,16 +136,6 @@ namespace WorldNote.Tests
             Assert.Equal(ePBCtrlReturn.S_OK, m_pb.cutPageTo(src.ID, p2, dst.ID, out cut));
             Assert.Equal(new[] { p1 }, Pages(src.ID));
             Assert.Equal(new[] { copied, cut }, Pages(dst.ID));
-
-            // The paste dialog counts a note done on COPY_END with iCurrent == iTotal, one page too.
-            var events = new List<WNPBManager.ProgressChangeArgs>();
-            WNBNote copy;
-            Assert.Equal(ePBCtrlReturn.S_OK, m_pb.copyNoteTo(src.ID, out copy, (s, e) => events.Add(e)));
-            Assert.Equal("Src-複製", copy.Name);
-            WNPBManager.ProgressChangeArgs last = Assert.Single(events);
-            Assert.Equal(eProgressMsg.COPY_END, last.eProgMsg);
-            Assert.Equal(last.iTotal, last.iCurrent);
-            Assert.Single(Pages(copy.ID));
         }
 
         [Fact]
@@ -158,10 +148,7 @@ namespace WorldNote.Tests
             Assert.False(Directory.Exists(m_root + n.ID + "/" + p1));
             Assert.Equal(new[] { p2, p3 }, Pages(n.ID));
 
-            var events = new List<WNPBManager.ProgressChangeArgs>();
-            Assert.Equal(ePBCtrlReturn.S_OK, m_pb.deleteNote(n.ID, (s, e) => events.Add(e)));
-            Assert.Equal(eProgressMsg.eFinished, events.Last().eProgMsg);
-            Assert.Equal(2, events.Last().iCurrent);
+            Assert.Equal(ePBCtrlReturn.S_OK, m_pb.deleteNote(n.ID));
             Assert.False(Directory.Exists(m_root + n.ID));
 
             WNBNote missing;

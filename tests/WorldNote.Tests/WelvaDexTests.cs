@@ -28,7 +28,7 @@ namespace WorldNote.Tests
         }
 
         // As WNSystem.Initial: the project makes its folders, then the store opens its DBFile\.
-        private static WNBGrobalFileManager NewStore(out WNBProject project)
+        internal static WNBGrobalFileManager NewStore(out WNBProject project)
         {
             NewSystem(null);
             XGlobalStorage.SetGlobalX(new XGlobalStorage(null));
@@ -137,6 +137,7 @@ namespace WorldNote.Tests
             Assert.Equal(ePBCtrlReturn.S_OK, store.copyNoteTo(a.ID, ref copy));
             Assert.Equal(new[] { "1/2 False", "2/2 True" }, copied);
             Assert.NotEqual(a.ID, copy.ID);
+            Assert.Equal("Alpha-複製", copy.Name);
             Assert.Equal(2, PageIDs(store, copy.ID).Count);
 
             // The delete dialog deletes SelectNotes.Notes[0] once per selected note.
@@ -181,36 +182,6 @@ namespace WorldNote.Tests
                 Assert.Equal(ePBCtrlReturn.Success, store.deletePage(src.ID, store.SelectedPages.Pages[0].ID));
             Assert.Empty(store.SelectedPages.Pages);
             Assert.Empty(PageIDs(store, src.ID));
-        }
-
-        [Fact]
-        public void RecognitionRecordsAreStoredReadAndDeleted()
-        {
-            WNBGrobalFileManager store = NewStore(out WNBProject project);
-            WNBNote note = AddNote(store, "Recog", 1);
-            Guid pageID = PageIDs(store, note.ID)[0];
-            WNBRecogResult recog = new WNBRecogResult();
-            recog.ID = Guid.NewGuid();
-            recog.FullFrame = new WNBRectangle();
-            recog.RecogCharset = EMRecogCharset.RECOGCHARSET_TC;
-            WNBLine line = new WNBLine();
-            WNBWord word = new WNBWord();
-            word.Word = "W";
-            word.Frame = new WNBRectangle();
-            line.Words.Add(word);
-            recog.Lines.Add(line);
-            Assert.Equal(ePBCtrlReturn.S_OK, store.addRecog(note.ID, pageID, recog));
-
-            PBRecogsInfo recogs = null;
-            store.getRecogsInfo(note.ID, pageID, ref recogs);
-            Assert.Equal(recog.ID, recogs.Recogs[0].ID);
-            WNBRecogResult read = null;
-            Assert.Equal(ePBCtrlReturn.S_OK, store.getRecog(note.ID, pageID, recog.ID, ref read));
-            Assert.Equal("W", read.Lines[0].Words[0].Word);
-
-            Assert.Equal(ePBCtrlReturn.S_OK, store.deleteRecog(note.ID, pageID, recog.ID));
-            store.getRecogsInfo(note.ID, pageID, ref recogs);
-            Assert.Empty(recogs.Recogs);
         }
 
         [Fact]

@@ -8,20 +8,10 @@ using Xunit;
 namespace WorldNote.Tests
 {
     // The store side of 012's windows (RecogHistoryWnd, HistoryUIElement, WNPenWnd), called as
-    // they call it; the windows themselves are WPF. XGlobalStorage is global, as in WelvaDexTests.
+    // they call it; the windows themselves are WPF.
     [Collection("WNSystem")]
     public class WorldNoteTests
     {
-        private static WNBGrobalFileManager NewStore()
-        {
-            XGlobalStorage.SetGlobalX(new XGlobalStorage(null));
-            WNBProject project = new WNBProject();
-            project.Initial(Path.Combine(Path.GetTempPath(), "wn012_" + Guid.NewGuid().ToString("N")) + "/");
-            WNBGrobalFileManager store = new WNBGrobalFileManager(project.GetPath(ProjectFolderID.WCP_DATA), null);
-            Assert.True(store.Init());
-            return store;
-        }
-
         // As WNPenWnd.Window_Loaded and GetTrackFromPolyLines: a region-sized page, one stroke.
         private static void PenInk(out WNBPage page, out WNBTrack track)
         {
@@ -55,7 +45,7 @@ namespace WorldNote.Tests
         [Fact]
         public void PenWindowSavesANewNoteThenAppendsAPageAtItsEnd()
         {
-            WNBGrobalFileManager store = NewStore();
+            WNBGrobalFileManager store = WelvaDexTests.NewStore(out _);
             WNBNote note = new WNBNote();
             note.CreateTime = note.ModifyTime = DateTime.Now;
             note.PageCount = 1u;
@@ -99,7 +89,7 @@ namespace WorldNote.Tests
         [Fact]
         public void HistoryListsOldestFirstAndADeletedEntryIsDeletedOnce()
         {
-            WNBGrobalFileManager store = NewStore();
+            WNBGrobalFileManager store = WelvaDexTests.NewStore(out _);
             WNBNote note = new WNBNote();
             note.ID = Guid.NewGuid();
             note.Name = "History";
