@@ -171,7 +171,7 @@ namespace WelvaDex
             SystemInit sysInitRtn = SystemInit.SI_SUCCESS;
 
             // A stored log level of 0 means none has been set yet. The default is warning, and it
-            // is written back to the registry; if that write fails, the correct (normal) level
+            // is written back to the registry; if that write fails, the less verbose correct level
             // is used for this session only.
             if (m_EnviObj == null)
             {

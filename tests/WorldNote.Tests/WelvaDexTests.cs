@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using ObroTix;
 using WelvaDex;
 using WNBaseObject;
 using Xunit;
@@ -91,8 +92,10 @@ namespace WorldNote.Tests
             Assert.Equal(7, project.Setting.ImportNoteSeq);
         }
 
+        // The start on a fresh home: Initial's first lines log at the correct level under the
+        // default (warning) level, which makes the log folder that holds the first-run marker.
         [Fact]
-        public void UnlockMarkerIsAbsentOnAFreshHomeAndReadBackOnceSet()
+        public void FreshStartLogsItsFirstLinesAndTheUnlockMarkerIsReadBackOnceSet()
         {
             // Under Mono, LocalApplicationData (which holds the marker) follows XDG_DATA_HOME.
             string home = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
@@ -102,11 +105,13 @@ namespace WorldNote.Tests
                 // The marker carries the version of the shipped Main.Setting.
                 WNProduct product = new WNProduct(null);
                 Assert.True(product.Initial());
-                NewSystem(product);
+                WNSystem sys = NewSystem(product);
                 WNBProject project = new WNBProject();
                 Assert.False(project.IsUnlockMyInk);
-                // The log folder holds the marker; the program's first log line makes it.
-                System.IO.Directory.CreateDirectory(WNProduct.GetDefaultLogPath());
+                typeof(WNSystem).GetField("m_EnviObj", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(sys,
+                    new WNBUtility.EnviObj { LogPath = WNProduct.GetDefaultLogPath(), SystemLogLevel = WNBUtility.LOG_LEVEL.LELVE_WARNING });
+                sys.WriteLog("Startup", WNBUtility.LOG_LEVEL.LELVE_CORRECT, "Product new before");
+                Assert.True(Directory.Exists(WNProduct.GetDefaultLogPath()));
                 project.IsUnlockMyInk = true;
                 Assert.True(project.IsUnlockMyInk);
                 project.IsUnlockMyInk = false;
@@ -116,6 +121,43 @@ namespace WorldNote.Tests
             {
                 Environment.SetEnvironmentVariable("XDG_DATA_HOME", home);
             }
+        }
+
+        // The first run's sample note (WNFileImportDlg.CreateSampleNote): the shipped template of
+        // the UI language is read and stored as a new note with its pages, ink and pictures.
+        [Fact]
+        public void ShippedSampleNoteImportsAsANewNoteWithItsPages()
+        {
+            WNProduct product = new WNProduct(null);
+            Assert.True(product.Initial());
+            WNBGrobalFileManager store = NewStore(out WNBProject project);
+            string temp = project.GetPath(ProjectFolderID.WCP_TEMP_PATH);
+            Exchange ex;
+            WNBNote note;
+            Assert.Equal(WorldnoteFile.WFCnvErr.WFCONNECT_SUCCESS, WorldnoteFile.WNFileReadOpen(temp,
+                product.GetPath(ProductFolderID.eSAMPLE) + product.UILanguage + ".wnxf", out ex, out note));
+            note.ID = Guid.NewGuid();
+            Assert.Equal(ePBCtrlReturn.eSUCCESS, store.addNote(note));
+            for (int i = 0; i < ex.ZipPagesList.Count; i++)
+            {
+                WNBPage page;
+                WNBTrack track;
+                WNBRecogResults recogs;
+                Assert.Equal(WorldnoteFile.WFCnvErr.WFCONNECT_SUCCESS, WorldnoteFile.WNFileReadWriteData(ex, temp, i, out page, out track, out recogs));
+                page.ID = Guid.NewGuid();
+                page.BelongNoteID = note.ID;
+                page.PageFile = page.GetDefaultFileName(false);
+                page.PageThumbFile = page.GetDefaultThumbFileName(false);
+                page.PageResizeFile = page.GetDefaultResizeFileName(false);
+                Assert.Equal(ePBCtrlReturn.eSUCCESS, store.addPage(note.ID, page));
+                Assert.Equal(ePBCtrlReturn.eSUCCESS, store.addTrack(note.ID, page.ID, track));
+                Assert.Equal(ppJPG.ppJPGEErr.PPJ_SUCCESS, new ppJPG().OfflineInkToThumbFile(page, track, page.PageFile, page.PageThumbFile, page.PageResizeFile));
+            }
+            Assert.Equal(WorldnoteFile.WFCnvErr.WFCONNECT_SUCCESS, WorldnoteFile.WNFileReadClose(ex));
+            WNBNotes notes = null;
+            store.getNotes(ref notes);
+            Assert.Equal(note.ID, Assert.Single(notes.Notes).ID);
+            Assert.Equal(2, PageIDs(store, note.ID).Count);
         }
 
         [Fact]
