@@ -71,7 +71,25 @@ namespace TorviRa
             ID_SPANISH = 25,
             ID_SWEDISH = 26,
             ID_FINNISH = 27,
-            ID_PASTE = 28
+            ID_PASTE = 28,
+            ID_DOWNLOAD = 29,
+            ID_CLEARINK = 30,
+            ID_IMPORT = 31,
+            ID_COPY = 32,
+            ID_EXPORTPDF = 33,
+            ID_EXPORTIMG = 34,
+            ID_EXPORTWN = 35,
+            ID_MAIL = 36,
+            ID_PENVIEW = 37,
+            ID_PROPERTY = 38,
+            ID_HELP = 39,
+            ID_FITWIDTH = 40,
+            ID_FITIMG = 41,
+            ID_ZOOMOUT = 42,
+            ID_ZOOMIN = 43,
+            ID_HISTORY = 44,
+            ID_SEARCH = 45,
+            ID_CLEAR = 46
         }
     }
 }

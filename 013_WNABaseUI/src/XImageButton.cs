@@ -7,7 +7,8 @@ using System.Windows.Media.Imaging;
 namespace WNABaseUI
 {
     /// <summary>
-    /// A button that shows the image NormalImage names, and PressedImage while it is pressed.
+    /// A button that shows the image NormalImage names, and PressedImage while it is pressed;
+    /// without an image it shows its Content (its text).
     /// </summary>
     public class XImageButton : Button
     {
@@ -17,11 +18,6 @@ namespace WNABaseUI
             "PressedImage", typeof(string), typeof(XImageButton), new PropertyMetadata(null, OnImageChanged));
 
         private readonly Image m_Image = new Image();
-
-        public XImageButton()
-        {
-            Content = m_Image;
-        }
 
         public string NormalImage
         {
@@ -50,6 +46,7 @@ namespace WNABaseUI
         {
             string file = (IsPressed && !string.IsNullOrEmpty(PressedImage)) ? PressedImage : NormalImage;
             m_Image.Source = string.IsNullOrEmpty(file) ? null : new BitmapImage(new Uri(file, UriKind.RelativeOrAbsolute));
+            if (m_Image.Source != null) Content = m_Image;
         }
     }
 }
