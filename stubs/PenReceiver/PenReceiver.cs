@@ -3,6 +3,7 @@
 // strokes written live. It holds the pages of ink given to it. It serves a pseudo-terminal (Linux libc);
 // the program is pointed at it by the setting PEGASUS_HID_DEVICE=<its path>.
 // Start: mono PenReceiver.exe [page.txt ...]  (a page file holds one stroke per line: "x,y x,y ...").
+// Live pen: on standard input, one command a line, "write x,y x,y ..." (a stroke) or "hover x,y".
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -232,6 +233,17 @@ namespace Stubs.PenReceiver
             return c;
         }
 
+        static Point[] Stroke(string line)
+        {
+            List<Point> stroke = new List<Point>();
+            foreach (string xy in line.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                string[] v = xy.Split(',');
+                stroke.Add(new Point(int.Parse(v[0]), int.Parse(v[1])));
+            }
+            return stroke.ToArray();
+        }
+
         static int Main(string[] args)
         {
             PenReceiver receiver = new PenReceiver();
@@ -240,18 +252,32 @@ namespace Stubs.PenReceiver
                 List<Point[]> strokes = new List<Point[]>();
                 foreach (string line in File.ReadAllLines(file))
                 {
-                    List<Point> stroke = new List<Point>();
-                    foreach (string xy in line.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
-                    {
-                        string[] v = xy.Split(',');
-                        stroke.Add(new Point(int.Parse(v[0]), int.Parse(v[1])));
-                    }
-                    if (stroke.Count > 0)
-                        strokes.Add(stroke.ToArray());
+                    Point[] stroke = Stroke(line);
+                    if (stroke.Length > 0)
+                        strokes.Add(stroke);
                 }
                 receiver.AddPage(strokes.ToArray());
             }
             Console.WriteLine("PEGASUS_HID_DEVICE=" + receiver.Start());
+            string command;
+            while ((command = Console.ReadLine()) != null)
+            {
+                string[] c = command.Split(new char[] { ' ' }, 2);
+                try
+                {
+                    Point[] points = Stroke(c.Length > 1 ? c[1] : "");
+                    if (c[0] == "write" && points.Length > 0)
+                        receiver.Write(points);
+                    else if (c[0] == "hover" && points.Length == 1)
+                        receiver.Hover(points[0]);
+                    else
+                        throw new FormatException();
+                }
+                catch (Exception)
+                {
+                    Console.Error.WriteLine("Cannot read: " + command);
+                }
+            }
             Thread.Sleep(Timeout.Infinite);
             return 0;
         }
