@@ -1193,6 +1193,11 @@ namespace WorldNote
             CRRecogHistory();
         }
 
+        private void CMNoteManager_Click(object sender, RoutedEventArgs e)
+        {
+            this.CMChangeViewMode(ViewMode.VM_NoteManager);
+        }
+
         private void CMGotoFirst_Click(object sender, RoutedEventArgs e)
         {
             this.vmPages.GotoFirst();
