@@ -706,7 +706,7 @@ namespace WNAEdit
                 {
                     if (iCounT > 0)
                     {
-                        if (Tb_Edit.SelectionStart == strInput.Length)
+                        if (Tb_Edit.SelectionStart == 0)
                         {
                             if (arrAAA != null)
                             {
@@ -754,7 +754,7 @@ namespace WNAEdit
                 }
                 else
                 {
-                    if (Tb_Edit.SelectionStart == strInput.Length)
+                    if (Tb_Edit.SelectionStart == 0)
                     {
                         StringExtension stringTemp;
                         stringTemp = new StringExtension();

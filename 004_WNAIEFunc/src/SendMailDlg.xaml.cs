@@ -1065,7 +1065,7 @@ namespace WNAIEFunc
                 }
 
                 lPageIDs = new List<Guid>();
-                foreach (WNBPage p in pagesinfoOut.Pages)
+                foreach (WNBPageBase p in pagesinfoOut.Pages)
                 {
                     lPageIDs.Add(p.ID);
                 }
@@ -1186,7 +1186,7 @@ namespace WNAIEFunc
                     if (pbe == ePBCtrlReturn.NormalEnd && pinfo.Pages != null)
                     {
                         int i = 0;
-                        foreach (WNBPage page in pinfo.Pages)
+                        foreach (WNBPageBase page in pinfo.Pages)
                         {
                             i++;
                             if (page.ID == wGPages.Pages[0].ID)

@@ -115,6 +115,22 @@ namespace WorldNote.Tests
             Assert.Equal(WorldnoteFile.WFCnvErr.INTERNAL_FAIL, WorldnoteFile.WNFileReadOpen(dir, file, out read, out readNote));
         }
 
+        // A .wnxf that can only be read (read-only attribute, share or medium) still opens.
+        [Fact]
+        public void WnxfThatCanOnlyBeReadOpens()
+        {
+            string dir = TempDir();
+            string file = Export(dir, new WNBNote { ID = Guid.NewGuid(), Name = "RO" }, Tuple.Create(new WNBPage { ID = Guid.NewGuid(), Width = 10000, Height = 14145 }, TwoLineTrack(), (WNBRecogResults)null));
+            File.SetAttributes(file, FileAttributes.ReadOnly);
+            using (new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.Read))
+            {
+                Exchange read;
+                WNBNote readNote;
+                Assert.Equal(WorldnoteFile.WFCnvErr.WFCONNECT_SUCCESS, WorldnoteFile.WNFileReadOpen(dir, file, out read, out readNote));
+                Assert.Equal("RO", readNote.Name);
+            }
+        }
+
         // Ink order through the native recogniser: lines and their starts come back, points stay
         // as they are, and the point states are rebuilt from the stroke breaks.
         [Fact]

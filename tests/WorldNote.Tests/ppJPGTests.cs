@@ -79,6 +79,8 @@ namespace WorldNote.Tests
             string[] aFiles = { Path.Combine(m_sDir, "Page.png"), Path.Combine(m_sDir, "PageThumb.png"), Path.Combine(m_sDir, "PageHalf.png") };
             Assert.Equal(ppJPG.ppJPGEErr.Success, new ppJPG().OfflineInkToThumbFile(m_wPage, m_wTrack, aFiles[0], aFiles[1], aFiles[2]));
             double[] aZoom = { 1, 0.1, 0.5 };
+            // the page file is what the JPEG export copies
+            Assert.Equal(new byte[] { 0xFF, 0xD8, 0xFF }, File.ReadAllBytes(aFiles[0]).Take(3).ToArray());
             for (int i = 0; i < 3; i++)
             {
                 using (Bitmap bmp = Load(aFiles[i]))
@@ -134,6 +136,8 @@ namespace WorldNote.Tests
             string sPdf = Latin1(File.ReadAllBytes(sFile));
             Assert.StartsWith("%PDF", sPdf);
             Assert.Equal(2, Regex.Matches(sPdf, @"/Type /Page\b(?!s)").Count);
+            // each page's image, read as the JPEG it is, whatever its file is named
+            Assert.Equal(2, Regex.Matches(sPdf, @"/DCTDecode").Count);
             // texts go out as UTF-16: "One", the Big5 bookmark, the subject and the keywords
             foreach (string s in new[] { "One", "\u7b46\u8a18", "About", "ink" })
             {

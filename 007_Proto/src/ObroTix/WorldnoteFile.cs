@@ -1130,7 +1130,7 @@ namespace ObroTix
             wNote = null;
             try
             {
-                System.IO.FileStream fs = new System.IO.FileStream(sFileName, System.IO.FileMode.Open);
+                System.IO.FileStream fs = new System.IO.FileStream(sFileName, System.IO.FileMode.Open, System.IO.FileAccess.Read);
                 CodedInputStream cis = CodedInputStream.CreateInstance(fs);
 
                 // The limit has to be set before ParseFrom. Parsing stops once this many bytes

@@ -51,7 +51,7 @@ namespace ObroTix
             {
                 return ppJPGEErr.PARAMETER_ERR;
             }
-            ppJPGEErr eErr = SaveImage(DrawInk(wPage, wTrack, 1.0, null), sPageFile, ImageFormat.Png);
+            ppJPGEErr eErr = SaveImage(DrawInk(wPage, wTrack, 1.0, null), sPageFile, ImageFormat.Jpeg);
             if (eErr == ppJPGEErr.SUCCESS)
             {
                 eErr = SaveImage(DrawInk(wPage, wTrack, 0.1, null), sThumbFile, ImageFormat.Png);

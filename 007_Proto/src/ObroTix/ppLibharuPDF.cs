@@ -81,7 +81,6 @@ namespace ObroTix
         [DllImport(HPDF)] private static extern UIntPtr HPDF_Page_SetSize(IntPtr page, int size, int direction);
         [DllImport(HPDF)] private static extern float HPDF_Page_GetWidth(IntPtr page);
         [DllImport(HPDF)] private static extern float HPDF_Page_GetHeight(IntPtr page);
-        [DllImport(HPDF)] private static extern IntPtr HPDF_LoadPngImageFromMem(IntPtr pdf, byte[] buffer, uint size);
         [DllImport(HPDF)] private static extern IntPtr HPDF_LoadJpegImageFromMem(IntPtr pdf, byte[] buffer, uint size);
         [DllImport(HPDF)] private static extern UIntPtr HPDF_Page_DrawImage(IntPtr page, IntPtr image, float x, float y, float width, float height);
         [DllImport(HPDF)] private static extern IntPtr HPDF_CreateOutline(IntPtr pdf, IntPtr parent, byte[] title, IntPtr encoder);
@@ -122,8 +121,8 @@ namespace ObroTix
         }
 
         /// <summary>
-        /// Draws the page into pPage's image file (PNG if it is named .png, else JPEG) and adds
-        /// it as an A4 page, with pPage's bookmark if it has one.
+        /// Draws the page into pPage's image file as JPEG, whatever its name, and adds it as an A4
+        /// page, with pPage's bookmark if it has one.
         /// </summary>
         public static CnvErr AddPageToPdf(WNBPage wPage, WNBTrack wTrack, PDFPage pPage, PDFlanguage lType)
         {
@@ -131,13 +130,12 @@ namespace ObroTix
             {
                 return CnvErr.CNV_PARAMETER_ERROR;
             }
-            bool bPng = pPage.strJpgFileName.EndsWith(".png", StringComparison.OrdinalIgnoreCase);
-            if (ppJPG.SaveImage(ppJPG.DrawInk(wPage, wTrack, 1.0, null), pPage.strJpgFileName, bPng ? ImageFormat.Png : ImageFormat.Jpeg) != ppJPG.ppJPGEErr.SUCCESS)
+            if (ppJPG.SaveImage(ppJPG.DrawInk(wPage, wTrack, 1.0, null), pPage.strJpgFileName, ImageFormat.Jpeg) != ppJPG.ppJPGEErr.SUCCESS)
             {
                 return CnvErr.CNV_EXPORT_PDF_ERROR;
             }
             byte[] bImage = File.ReadAllBytes(pPage.strJpgFileName);
-            IntPtr pImage = bPng ? HPDF_LoadPngImageFromMem(m_pPdf, bImage, (uint)bImage.Length) : HPDF_LoadJpegImageFromMem(m_pPdf, bImage, (uint)bImage.Length);
+            IntPtr pImage = HPDF_LoadJpegImageFromMem(m_pPdf, bImage, (uint)bImage.Length);
             IntPtr pPdfPage = HPDF_AddPage(m_pPdf);
             if (pImage == IntPtr.Zero || pPdfPage == IntPtr.Zero)
             {
