@@ -144,14 +144,7 @@ namespace WorldNote.Tests
                 WNBTrack track;
                 WNBRecogResults recogs;
                 Assert.Equal(WorldnoteFile.WFCnvErr.WFCONNECT_SUCCESS, WorldnoteFile.WNFileReadWriteData(ex, temp, i, out page, out track, out recogs));
-                page.ID = Guid.NewGuid();
-                page.BelongNoteID = note.ID;
-                page.PageFile = page.GetDefaultFileName(false);
-                page.PageThumbFile = page.GetDefaultThumbFileName(false);
-                page.PageResizeFile = page.GetDefaultResizeFileName(false);
-                Assert.Equal(ePBCtrlReturn.eSUCCESS, store.addPage(note.ID, page));
-                Assert.Equal(ePBCtrlReturn.eSUCCESS, store.addTrack(note.ID, page.ID, track));
-                Assert.Equal(ppJPG.ppJPGEErr.PPJ_SUCCESS, new ppJPG().OfflineInkToThumbFile(page, track, page.PageFile, page.PageThumbFile, page.PageResizeFile));
+                WorldNoteTests.WritePage(store, note.ID, page, track);
             }
             Assert.Equal(WorldnoteFile.WFCnvErr.WFCONNECT_SUCCESS, WorldnoteFile.WNFileReadClose(ex));
             WNBNotes notes = null;

@@ -27,8 +27,9 @@ namespace WorldNote.Tests
             track.points.AddPoint(-1, -1, WNBPointStatus.PenUp);
         }
 
-        // WNPenWnd.WriteData: the page's files, addPage, addTrack, then the thumbnails.
-        private static void WritePage(WNBGrobalFileManager store, Guid noteID, WNBPage page, WNBTrack track)
+        // WNPenWnd.WriteData (and the import's page loop): the page's files, addPage, addTrack,
+        // then the thumbnails.
+        internal static void WritePage(WNBGrobalFileManager store, Guid noteID, WNBPage page, WNBTrack track)
         {
             page.ID = Guid.NewGuid();
             page.BelongNoteID = noteID;
