@@ -254,7 +254,7 @@ namespace Pegasus.Library
             }
             set
             {
-                SPI.Core.SetDeviceOffset(MakeLong((byte)value.X, (byte)value.Y));
+                SPI.Core.SetDeviceOffset(MakeWord((byte)value.X, (byte)value.Y));
             }
         }
 
