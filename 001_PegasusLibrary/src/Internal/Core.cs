@@ -543,7 +543,7 @@ namespace Pegasus.Library.Internal
 
         static void DetectBackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            DoDetectCompleted((bool)e.Result , e.Error );
+            DoDetectCompleted(e.Error == null && (bool)e.Result , e.Error );
         }
 
         // 文字が数字ならTrue
