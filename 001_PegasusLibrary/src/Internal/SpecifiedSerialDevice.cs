@@ -226,7 +226,7 @@ namespace Pegasus.Library.Internal
                     bool handled = false;
 
                     //Version Response
-                    if (data[i] == 0x0c)
+                    if (data[i] == 0x0c && !CommandMode)
                     {
                         // A version frame is 13 bytes: the 0x0C header, 11 payload bytes, and an
                         // XOR checksum of the payload.
@@ -297,6 +297,11 @@ namespace Pegasus.Library.Internal
                             // an XOR checksum at offset PacketLength. For example, length 4 spans
                             // 5 bytes and yields a 3-byte result.
                             int PacketLength = data[i];
+                            if (PacketLength == 0 || PacketLength + 1 > BufferSize)
+                            {
+                                i++;
+                                continue;
+                            }
                             if (Length - i < PacketLength + 1)
                             {
                                 return i;
@@ -637,8 +642,8 @@ namespace Pegasus.Library.Internal
 
             //Set synchronization events state
             ResultBuffer = null;
-            SendSerialCommand(Command, WakeUp);
             MainThreadManualResetEvent.Reset();
+            SendSerialCommand(Command, WakeUp);
 
             bool waitResult = (MainThreadManualResetEvent.WaitOne((int)milisecondsTimeout, false));
 
@@ -650,6 +655,7 @@ namespace Pegasus.Library.Internal
             {
                 // A timeout always throws. Null is returned only for a reply that arrived with a
                 // bad checksum.
+                SerialPortCommandQueue.Clear();
                 throw new PegasusPenException("Pen device didn't responde as expected. \n(Command=" + Core.ByteArrayToHexString(Command) + ";Wakeup=" + WakeUp.ToString() + ";milisecondsTimeout=" + milisecondsTimeout.ToString() + ")");
             }
         }
