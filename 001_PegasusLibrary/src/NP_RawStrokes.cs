@@ -225,7 +225,7 @@ namespace Pegasus.Library
             int red = (color >> 16) & 0xff;
             int green = (color >> 8) & 0xff;
             int blue = (color >> 0) & 0xff;
-            return Color.FromArgb((int)blue, (int)green, (int)red);
+            return Color.FromArgb((color >> 24) & 0xff, red, green, blue);
         }
 
         private Point GetLeftRightEdges()
