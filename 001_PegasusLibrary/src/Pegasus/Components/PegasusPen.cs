@@ -80,8 +80,8 @@ namespace Pegasus.Components
 
 		/// <summary>
 		/// Only calls made through the IDisposable interface reach this method, a using block for
-		/// example. The public Dispose inherited from Component goes to Dispose(bool), which leaves
-		/// Enabled unchanged.
+		/// example. The public Dispose inherited from Component goes to Dispose(bool), which also
+		/// clears Enabled.
 		/// </summary>
 		void IDisposable.Dispose()
 		{
@@ -745,11 +745,16 @@ namespace Pegasus.Components
 		private System.ComponentModel.IContainer components;
 
 		/// <summary>
-		/// Disposes only the designer container. It does not change Enabled or unregister from
-		/// Core.
+		/// Disposes the designer container. When disposing, it also clears Enabled, which
+		/// unregisters from Core.
 		/// </summary>
 		protected override void Dispose(bool disposing)
 		{
+			if (disposing)
+			{
+				Disposing = true;
+				this.Enabled = false;
+			}
 			if (disposing && (components != null))
 			{
 				components.Dispose();
