@@ -749,11 +749,11 @@ namespace pelleTor
             int iCount = wTrack.points.Points.Count;
             WNBaseObject.WNBTrackPoints wPts = wTrack.points;
 
-            // The inset right and bottom limits come from dRgnRight and dRgnBottom. With dRgnRight
-            // = 5000 and uMargin = 500, iRight starts at 4500.
+            // The inset right and bottom limits come from dRgnWidth and dRgnHeight, because points
+            // are shifted to start at 0. With dRgnWidth = 10000 and uMargin = 500, iRight starts at 9500.
             int iLeft = (int)MyInkCS.uMargin, iTop = (int)MyInkCS.uMargin,
-                iRight =(int)(MyInkCS.dRgnRight - MyInkCS.uMargin),
-                iButtom = (int)(MyInkCS.dRgnBottom - MyInkCS.uMargin);
+                iRight =(int)(MyInkCS.dRgnWidth - MyInkCS.uMargin),
+                iButtom = (int)(MyInkCS.dRgnHeight - MyInkCS.uMargin);
 
             int mx1 = 0, my1 = 0, MX2 = 0, MY2 = 0;
 
@@ -762,6 +762,7 @@ namespace pelleTor
                 if (wPts.Points[i].ps != WNBaseObject.WNBPointStatus.wPenUp)
                 {
                     wPts.Points[i].posX = wPts.Points[i].posX - sLeft;
+                    wPts.Points[i].posY = wPts.Points[i].posY - sTop;
 
                     if (wPts.Points[i].posX < iLeft)
                         iLeft = wPts.Points[i].posX;
@@ -777,8 +778,8 @@ namespace pelleTor
             // only decrease. MX2 and MY2 are zero or positive for the same reason.
             mx1 = (int)MyInkCS.uMargin - iLeft;
             my1 = (int)MyInkCS.uMargin - iTop;
-            MX2 = iRight - (int)(MyInkCS.dRgnRight - MyInkCS.uMargin);
-            MY2 = iButtom - (int)(MyInkCS.dRgnBottom - MyInkCS.uMargin);
+            MX2 = iRight - (int)(MyInkCS.dRgnWidth - MyInkCS.uMargin);
+            MY2 = iButtom - (int)(MyInkCS.dRgnHeight - MyInkCS.uMargin);
 
             // When both mx1 and my1 are zero, no point is moved and the page size is left
             // unchanged.
@@ -792,9 +793,9 @@ namespace pelleTor
                         wPts.Points[i].posY = wPts.Points[i].posY + my1;
                     }
                 }
-                // The page grows by mx1 + my1 in width and MX2 + MY2 in height.
-                wPage.Width = wPage.Width + (uint)(mx1 + my1);
-                wPage.Height = wPage.Height + (uint)(MX2 + MY2);
+                // The page grows by mx1 + MX2 in width and my1 + MY2 in height.
+                wPage.Width = wPage.Width + (uint)(mx1 + MX2);
+                wPage.Height = wPage.Height + (uint)(my1 + MY2);
             }
             else
             {
@@ -807,8 +808,8 @@ namespace pelleTor
                             wPts.Points[i].posX = wPts.Points[i].posX + mx1;
                         }
                     }
-                    wPage.Width = wPage.Width + (uint)(mx1 + my1);
-                    wPage.Height = wPage.Height + (uint)(MX2 + MY2);
+                    wPage.Width = wPage.Width + (uint)(mx1 + MX2);
+                    wPage.Height = wPage.Height + (uint)(my1 + MY2);
                 }
                 else
                 {
@@ -821,8 +822,8 @@ namespace pelleTor
                                 wPts.Points[i].posY = wPts.Points[i].posY + my1;
                             }
                         }
-                        wPage.Width = wPage.Width + (uint)(mx1 + my1);
-                        wPage.Height = wPage.Height + (uint)(MX2 + MY2);
+                        wPage.Width = wPage.Width + (uint)(mx1 + MX2);
+                        wPage.Height = wPage.Height + (uint)(my1 + MY2);
                     }
                 }
             }
