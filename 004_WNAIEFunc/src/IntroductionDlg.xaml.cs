@@ -86,7 +86,7 @@ namespace WNAIEFunc
             }
             else
             {
-                GetSystem().WriteLog("IntroductionDlg", WNBUtility.LOG_LEVEL.LOG_INFO, "GetSystem is Null");
+                System.Diagnostics.Trace.WriteLine("IntroductionDlg: GetSystem is Null");
             }
         }
         private void DisconectSet()
