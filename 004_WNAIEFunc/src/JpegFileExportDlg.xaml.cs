@@ -408,7 +408,7 @@ namespace WNAIEFunc
 
                 // sOutputPath already ends with a backslash. For example, page 3 becomes
                 // "<folder>\[<share text>] <note>_<timestamp>(3).jpg".
-                SaveAllFile = sOutputPath + sWhoShare + sGetNoteName + "_" + sNoteModifyTime + "(" + (i + 1) + ").jpg";
+                SaveAllFile = sOutputPath + sWhoShare + string.Join("_", (sGetNoteName ?? "").Split(System.IO.Path.GetInvalidFileNameChars())) + "_" + sNoteModifyTime + "(" + (i + 1) + ").jpg";
                 if (bIsExist == true)
                 {
                     try
@@ -642,6 +642,8 @@ namespace WNAIEFunc
             {
                 string[] sOutputFolder;
                 sOutputFolder = sOutputPath.Split('\\');
+                if (sOutputPath.StartsWith(@"\\"))
+                    cbackPath = @"\\";
                 for (int i = 0; i < sOutputFolder.Length; i++)
                 {
                     if (sOutputFolder[i].Length > 0)
@@ -670,7 +672,7 @@ namespace WNAIEFunc
             {
                 string[] sOutputFolder;
                 sOutputFolder = sPath.Split('\\');
-                string cbPath = "";
+                string cbPath = sPath.StartsWith(@"\\") ? @"\\" : "";
                 for (int i = 0; i < sOutputFolder.Length; i++)
                 {
                     if (sOutputFolder[i].Length > 0)
