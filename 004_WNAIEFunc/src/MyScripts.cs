@@ -93,7 +93,7 @@ namespace WNAIEFunc
         public static bool MyScriptIsExist()
         {
             string sPath = string.Empty;
-            RegistryKey aKey = Registry.LocalMachine.OpenSubKey("Software").OpenSubKey("Vision Objects");
+            RegistryKey aKey = Registry.LocalMachine.OpenSubKey("Software\\Vision Objects\\MyScript");
             if (aKey == null)
             {
                 RegistryKey aVisionKey = Registry.LocalMachine.OpenSubKey("Software").OpenSubKey("Vision Objects");
@@ -101,7 +101,7 @@ namespace WNAIEFunc
                 {
                     return false;
                 }
-                aKey = aVisionKey.OpenSubKey("MyScript");
+                aKey = aVisionKey;
             }
             if (aKey != null)
             {
@@ -133,7 +133,7 @@ namespace WNAIEFunc
         public static bool MyScriptIsExist(out string aPath)
         {
             aPath = string.Empty;
-            RegistryKey aKey = Registry.LocalMachine.OpenSubKey("Software").OpenSubKey("Vision Objects");
+            RegistryKey aKey = Registry.LocalMachine.OpenSubKey("Software\\Vision Objects\\MyScript");
             if (aKey == null)
             {
                 RegistryKey aVisionKey = Registry.LocalMachine.OpenSubKey("Software").OpenSubKey("Vision Objects");
@@ -141,7 +141,7 @@ namespace WNAIEFunc
                 {
                     return false;
                 }
-                aKey = aVisionKey.OpenSubKey("MyScript");
+                aKey = aVisionKey;
             }
             if (aKey != null)
             {
@@ -286,8 +286,8 @@ namespace WNAIEFunc
             DateTime dtNow = DateTime.Now;
             // Month, day, hour, minute and second are appended without zero padding.
             string sTime = dtNow.Year.ToString() + dtNow.Month + dtNow.Day + dtNow.Hour + dtNow.Minute + dtNow.Second;
-            // The note name goes into the file name unchanged, so it must be valid in a path.
-            sPntFile = sPntFile + "\\" + wNote.Name + "_" + sTime + ".pnt";
+            // Characters that are not valid in a file name are replaced in the note name.
+            sPntFile = sPntFile + "\\" + string.Join("_", wNote.Name.Split(Path.GetInvalidFileNameChars())) + "_" + sTime + ".pnt";
             MyScriptErr eErr = MyScriptErr.ERROR;
             eErr = CreatePntFile(wTrack, wPage, sPntFile);
             if (eErr != MyScriptErr.SUCCESS)

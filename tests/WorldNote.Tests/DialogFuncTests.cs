@@ -59,6 +59,10 @@ namespace WorldNote.Tests
             Assert.True(MyScripts.MyScriptIsExist(out sExe));
             Assert.EndsWith("MyScriptNotes.exe", sExe);
             Registry.LocalMachine.DeleteSubKeyTree(@"Software\Vision Objects", false);
+            using (RegistryKey aKey = Registry.LocalMachine.CreateSubKey(@"Software\Vision Objects\MyScript\MyScript Studio"))
+                aKey.SetValue("Path", AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\'));
+            Assert.True(MyScripts.MyScriptIsExist());
+            Registry.LocalMachine.DeleteSubKeyTree(@"Software\Vision Objects", false);
 
             WNBPage wPage = new WNBPage { Width = 5000, Height = 7072 };
             WNBTrack wTrack = new WNBTrack();
