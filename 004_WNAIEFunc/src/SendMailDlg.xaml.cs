@@ -57,8 +57,8 @@ namespace WNAIEFunc
         /// </summary>
         private SMErr smeSuccess = SMErr.SUCCESS;
         /// <summary>
-        /// Result of the PDF conversion steps. The PDF path reports its own failures here and not
-        /// through smeSuccess.
+        /// Result of the PDF conversion steps. The PDF path records its conversion errors here as
+        /// well as in smeSuccess.
         /// </summary>
         public ppLibharuPDF.CnvErr pdfSuccess;
         private WCUI_CharSet cGLanguage;
@@ -575,6 +575,7 @@ namespace WNAIEFunc
                         lPageIDs.Add(pagesinfoOut.Pages[i].ID);
                     }
                     gBelongNoteID = wGNote.ID;
+                    iPageCount = lPageIDs.Count;
 
 
 
@@ -653,7 +654,8 @@ namespace WNAIEFunc
                         GetSystem().WriteLog("SendMailDlg", LOG_LEVEL.ERROR, "AddPageToPdf fail");
                         pdfSuccess = ppLibharuPDF.CnvErr.Fail;
                         ppLibharuPDF.FreePDFPtr();
-                        break;
+                        smeSuccess = SMErr.INTERNAL_FAIL;
+                        return;
                     }
 
                     // Same once-per-percent progress rule as in CreateJpeg.
@@ -673,6 +675,9 @@ namespace WNAIEFunc
                     if (jpgError != ppLibharuPDF.CnvErr.No_Err)
                     {
                         pdfSuccess = jpgError;
+                        smeSuccess = SMErr.SAVE_FAIL;
+                        lGFilePath.Add(sTmpPath);
+                        return;
                     }
                     else
                     {
@@ -1220,6 +1225,7 @@ namespace WNAIEFunc
                     MessageBoxResult result = GetSystem().ShowMessageBox(sMessage, sTitle, MessageBoxButton.YesNo, this, MessageBoxImage.None);
                     if (result == MessageBoxResult.Yes)
                     {
+                        m_bwImport.IsCancel = true;
                         m_bwImport.IsSuspend = false;
                         m_bwImport.CancelAsync();
                         e.Cancel = false;
