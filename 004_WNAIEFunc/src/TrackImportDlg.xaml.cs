@@ -284,9 +284,9 @@ namespace WNAIEFunc
             // call.
             if (bIsDelete != true)
             {
-                // In MULTI mode the pages were appended to an existing note, so only those pages
-                // are deleted. Otherwise the whole note this run created is deleted.
-                if (vGMode == ViewMode.MULTI)
+                // When the pages were appended to an existing note, only those pages are deleted.
+                // Otherwise the whole note this run created is deleted.
+                if (wGBelongNote != null)
                 {
                     for (int i = 0; i < (int)lPageIDs.Count; i++)
                     {
@@ -339,20 +339,20 @@ namespace WNAIEFunc
             Object[] wArray = new Object[] { wNote, true };
             // The argument array must match backgroundWorker_DoWorkDelegate in order and type: the
             // note first, then true to add rather than delete.
+            m_tSuccess = tImportErr.WAIT;
             this.Dispatcher.BeginInvoke(new backgroundWorker_DoWorkDelegate(backgroundWorkerAddNote_DoWorkDelegateMethod), wArray);
 
             // The note record is added on the UI thread through the Dispatcher, and this worker
             // thread polls until that call moves m_tSuccess off WAIT. The value must be set to
-            // WAIT before polling starts, or a result left over from an earlier call would end the
-            // wait at once.
-            m_tSuccess = tImportErr.WAIT;
+            // WAIT before the call is queued, or it could overwrite that call's result, and a
+            // result left over from an earlier call would end the wait at once.
             while (m_tSuccess == tImportErr.WAIT)
             {
                 System.Threading.Thread.Sleep(55);
             }
             epbcGSuccess = ePBCtrlReturn.NO_ERROR;
 
-            if (epbcGSuccess != ePBCtrlReturn.NO_ERROR)
+            if (m_tSuccess != tImportErr.SUCCESS)
             {
                 GetSystem().WriteLog("TrackImportDlg", LOG_LEVEL.ERROR, "AddNote Fail");
                 return tImportErr.DB_ERR;
@@ -620,6 +620,7 @@ namespace WNAIEFunc
                 {
                     tiSuccess = tImportErr.DOWNLOAD_FAIL;
                 }
+                bIsBreakLoop = true;
                 // The raw page list is emptied and released whatever the outcome.
                 ClearTempRawInk(ref lrPages);
             }
