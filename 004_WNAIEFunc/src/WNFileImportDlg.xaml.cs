@@ -393,8 +393,8 @@ namespace WNAIEFunc
         {
             epbcGSuccess = ePBCtrlReturn.eFAIL_SQLCMD;
             object[] args = { wNote, true, bIStemp };
-            this.Dispatcher.BeginInvoke(new backgroundWorker_DoWorkDelegate(backgroundWorker_DoWorkDelegateMethod), args);
             this.m_wSuccess = WNFIErr.WATI;
+            this.Dispatcher.BeginInvoke(new backgroundWorker_DoWorkDelegate(backgroundWorker_DoWorkDelegateMethod), args);
             while (m_wSuccess == WNFIErr.WATI)
             {
                 System.Threading.Thread.Sleep(55);
@@ -508,9 +508,6 @@ namespace WNAIEFunc
                     bool bIsTemp = false;
                     if (this.vGMode == ViewMode.Page)
                     {
-                        // new Guid throws on an identifier that is not a valid GUID string. The
-                        // HasIdentifier check below runs only after this parse.
-                        wGBelongGuid = new Guid(neChange.Note.Identifier);
                         if (neChange.Note.HasIdentifier)
                         {
                             wGBelongGuid = Guid.Parse(neChange.Note.Identifier);
@@ -735,9 +732,9 @@ namespace WNAIEFunc
                                 if (epbcSuccess == ePBCtrlReturn.eSUCCESS)
                                 {
                                     object[] args = { wGBelongGuid };
+                                    this.wnfiSuccess = WNFIErr.WATI;
                                     this.Dispatcher.BeginInvoke(new backgroundWorker_DoWorkDelegate_MoveFile(backgroundWorker_DoWorkDelegateMethod_MoveFile), args);
 
-                                    this.wnfiSuccess = WNFIErr.WATI;
                                     while (this.wnfiSuccess == WNFIErr.WATI)
                                     {
                                         System.Threading.Thread.Sleep(50);
@@ -914,8 +911,6 @@ namespace WNAIEFunc
                     bool bIsTemp = false;
                     if (this.vGMode == ViewMode.Page)
                     {
-                        wGBelongGuid = new Guid(neChange.Note.Identifier);
-
                         // The sample is always stored as a new note, so the REPLACE_NOTE branches
                         // below are never taken here and bIsTemp stays false.
                         this.m_sNoteSaveType = WNFileImportDlg.SaveType.NEW_NOTE;
