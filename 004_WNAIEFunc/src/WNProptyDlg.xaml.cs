@@ -168,6 +168,10 @@ namespace WNAIEFunc
             else
             {
                 ShowMessage();
+                if (epbcSuccess == ePBCtrlReturn.ePBCTRPASS)
+                {
+                    GetSystem().GetEvent().NotifyNoteProptyChanged(this, wGNote);
+                }
             }
             // The snapshot is dropped, so NoteIsChange returns false from now on.
             wOldGNote = null;
