@@ -424,6 +424,11 @@ namespace WNAIEFunc
         /// </summary>
         private void m_bwImport_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                GetSystem().WriteLog("RecogDlg", LOG_LEVEL.DEBUG, e.Error.ToString());
+                m_rSuccess = RecogErr.RECOG_LIB_ERR;
+            }
             string szCaption = "";
             string szText = "";
             switch (m_rSuccess)
