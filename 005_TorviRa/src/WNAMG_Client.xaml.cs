@@ -564,6 +564,13 @@ namespace TorviRa
                 if (Keyboard.IsKeyDown(Key.RightCtrl) || Keyboard.IsKeyDown(Key.LeftCtrl))
                 {
                     LVitem.IsSelected = false;
+                    // Deselecting the last note leaves the list empty, and the file system then
+                    // holds no selection either, so copy and delete act on nothing.
+                    if (MGListView.SelectedItems.Count == 0)
+                    {
+                        GetSystem().GetGrobalFileSystem().SelectNotes = null;
+                        GetSystem().GetGrobalFileSystem().SelectedNote = null;
+                    }
                 }
                 LVitem.Focus();
                 // The context menu is dropped so that a right-click on a selected item gets a menu
