@@ -291,6 +291,11 @@ namespace TorviRa
         private void m_bwImport_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             // The window closes on success and failure alike, so callers read bSuccess afterwards.
+            if (m_Action == ProgressAction.NOTE_COPY)
+            {
+                GetSystem().GetEvent().OnFilCopyProgressChange -=
+                    new WNBEvent.FileCopyPercentageChanged(WNBPasteProgressDlg_OnFilCopyProgressChange);
+            }
             this.Close();
 
         }
