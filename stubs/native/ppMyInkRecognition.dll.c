@@ -22,6 +22,7 @@ int ppSetRecogType(void **h, int type) { return *h != 0; }
 void ReleaseFileMapping(void **h) { }
 int FreeRecogLib(void **h) { *h = 0; return 1; }
 void DeleteRecogTempMemory(void) { free(result); result = 0; }
+void DeleteRecogTempMemoryJP(void) { DeleteRecogTempMemory(); }
 /* Finds no stray points: the arrays stay as they are. */
 int ppRemoveFlyPoint(void **h, short *x, short *y, int n) { return 0; }
 

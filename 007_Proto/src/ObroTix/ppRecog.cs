@@ -1313,9 +1313,8 @@ namespace ObroTix
                               pCharsInfo = pCharsInfo + Marshal.SizeOf(typeof(CharInfo));
                           }
 
-                          // Frees the temporary memory by calling the Chinese variant, not
-                          // DeleteRecogTempMemoryJP.
-                          DeleteRecogTempMemory();
+                          // Frees the Japanese engine's temporary memory.
+                          DeleteRecogTempMemoryJP();
                           pCharsInfo = IntPtr.Zero;
                           wResult = new WNBRecogResult();
                           SetResultValue(ref wResult, ref CharsInfo, usCharCount, usLineCount, usLineCharCount);
