@@ -692,11 +692,11 @@ namespace ObroTix
                                 {
                                     try
                                     {
-                                        // The character at iStart is repeated for the whole range
-                                        // length, so a range of two repeats the first character.
+                                        // Every character from iStart to the end of the range is
+                                        // collected in order.
                                         for (int k = iStart; k < iEnd; k++)
                                         {
-                                            str2 += word[iStart].ToString();
+                                            str2 += word[k].ToString();
                                         }
                                     }
                                     catch
@@ -874,7 +874,7 @@ namespace ObroTix
                                     {
                                         for (int k = iStart; k < iCount; k++)
                                         {
-                                            str2 += word[iStart].ToString();
+                                            str2 += word[k].ToString();
                                         }
                                     }
                                     catch
