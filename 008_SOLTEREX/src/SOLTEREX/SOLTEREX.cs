@@ -198,9 +198,10 @@ namespace SOLTEREX
             // The out value is created before the try block, so callers always receive an object,
             // even on failure.
             solteRex = new WNBNote();
+            FileStream filestream = null;
             try
             {
-                FileStream filestream = new FileStream(strNoteFolder + NOTEFILENAME, FileMode.Open);
+                filestream = new FileStream(strNoteFolder + NOTEFILENAME, FileMode.Open, FileAccess.Read);
                 tutorial.Note notePB = tutorial.Note.ParseFrom(filestream);
                 solteRex.Name = notePB.Name;
                 solteRex.KeyWord = notePB.KeyWord;
@@ -222,6 +223,10 @@ namespace SOLTEREX
             }
             catch (Exception e)
             {
+                if (filestream != null)
+                {
+                    filestream.Close();
+                }
                 WSLog.WriteLog(m_enobj, "PB", LOG_LEVEL.CP_ERROR, e.Message);
                 // Any failure, including a missing file, a parse error or an unknown enum name, is
                 // reported as PBCTRL_NOTFIND.
@@ -295,9 +300,10 @@ namespace SOLTEREX
             string strFolderPath = m_strFilePath + strNoteID + "\\" + strPageID + "\\";
             wptp = new WNBPage();
 
+            FileStream pageStream = null;
             try
             {
-                FileStream pageStream = new FileStream(strFolderPath + PAGEFILENAME, FileMode.Open);
+                pageStream = new FileStream(strFolderPath + PAGEFILENAME, FileMode.Open, FileAccess.Read);
                 tutorial.Page PageSBPage = tutorial.Page.ParseFrom(pageStream);
 
                 wptp.ID = Guid.Parse(strPageID);
@@ -320,6 +326,10 @@ namespace SOLTEREX
             }
             catch (Exception e)
             {
+                if (pageStream != null)
+                {
+                    pageStream.Close();
+                }
                 WSLog.WriteLog(m_enobj, "PB", LOG_LEVEL.CP_ERROR, e.Message);
                 return ePBCtrlReturn.PBCTRL_NOTFIND;
             }
@@ -393,11 +403,12 @@ namespace SOLTEREX
             // written. A failed write is ignored, and the method still reports success.
             pages = new WNBPagesInfo();
             string strfilepath = strFolderPath + PAGESFILENAME;
+            FileStream pgs = null;
             try
             {
                 if (File.Exists(strfilepath) == true)
                 {
-                    FileStream pgs = new FileStream(strfilepath, FileMode.Open);
+                    pgs = new FileStream(strfilepath, FileMode.Open, FileAccess.Read);
                     tutorial.Pages WP_PB = tutorial.Pages.ParseFrom(pgs);
                     foreach (tutorial.Pages.Types.WNPage wp in WP_PB.WnpagesList)
                     {
@@ -427,6 +438,10 @@ namespace SOLTEREX
             }
             catch (Exception e)
             {
+                if (pgs != null)
+                {
+                    pgs.Close();
+                }
                 WSLog.WriteLog(m_enobj, "PB", LOG_LEVEL.CP_ERROR, e.Message);
                 return ePBCtrlReturn.PBCTRL_NOTFIND;
 
@@ -499,9 +514,10 @@ namespace SOLTEREX
         {
             string strNoteFolder = m_strFilePath + strNoteID + "\\" + strPageID + "\\";
             track = new WNBTrack();
+            FileStream filestream = null;
             try
             {
-                FileStream filestream = new FileStream(strNoteFolder + strTrackID + TRACKEXTENNAME, FileMode.Open);
+                filestream = new FileStream(strNoteFolder + strTrackID + TRACKEXTENNAME, FileMode.Open, FileAccess.Read);
                 tutorial.Track trackPB = tutorial.Track.ParseFrom(filestream);
 
                 track.ID = Guid.Parse(strTrackID);
@@ -530,6 +546,10 @@ namespace SOLTEREX
             }
             catch (Exception e)
             {
+                if (filestream != null)
+                {
+                    filestream.Close();
+                }
                 WSLog.WriteLog(m_enobj, "PB", LOG_LEVEL.CP_ERROR, e.Message);
                 return ePBCtrlReturn.PBCTRL_NOTFIND;
             }
@@ -604,11 +624,12 @@ namespace SOLTEREX
             // and the method returns success.
             tracks = new WNBTracksInfo();
             string strfilepath = strNoteFolder + TRACKSFILENAME;
+            FileStream rcks = null;
             try
             {
                 if (File.Exists(strfilepath) == true)
                 {
-                    FileStream rcks = new FileStream(strfilepath, FileMode.Open);
+                    rcks = new FileStream(strfilepath, FileMode.Open, FileAccess.Read);
                     tutorial.Tracks WP_PB = tutorial.Tracks.ParseFrom(rcks);
                     foreach (tutorial.Tracks.Types.WNTrack wr in WP_PB.WntracksList)
                     {
@@ -633,6 +654,10 @@ namespace SOLTEREX
             }
             catch (Exception e)
             {
+                if (rcks != null)
+                {
+                    rcks.Close();
+                }
                 WSLog.WriteLog(m_enobj, "PB", LOG_LEVEL.CP_ERROR, e.Message);
                 return ePBCtrlReturn.PBCTRL_NOTFIND;
             }
@@ -814,10 +839,11 @@ namespace SOLTEREX
         {
             string strNoteFolder = m_strFilePath + strNoteID + "\\" + strPageID + "\\" + strRecogID + "\\";
             wnrecog = new WNBRecogResult();
+            FileStream filestream = null;
 
             try
             {
-                FileStream filestream = new FileStream(strNoteFolder + RECOGFILENAME, FileMode.Open);
+                filestream = new FileStream(strNoteFolder + RECOGFILENAME, FileMode.Open, FileAccess.Read);
                 tutorial.Recog WRecog_PB = tutorial.Recog.ParseFrom(filestream);
 
                 wnrecog.ID = Guid.Parse(strRecogID);
@@ -883,6 +909,10 @@ namespace SOLTEREX
                 // Unlike the other read methods, this one sets the out value to null on failure.
                 // Callers must check for null before using it.
                 wnrecog = null;
+                if (filestream != null)
+                {
+                    filestream.Close();
+                }
                 WSLog.WriteLog(m_enobj, "PB", LOG_LEVEL.CP_ERROR, e.Message);
                 return ePBCtrlReturn.PBCTRL_NOTFIND;
             }
@@ -953,11 +983,12 @@ namespace SOLTEREX
             // returns success.
             recogs = new PBRecogsInfo();
             string strfilepath = strNoteFolder + RECOGSFILENAME;
+            FileStream rcgs = null;
             try
             {
                 if (File.Exists(strfilepath) == true)
                 {
-                    FileStream rcgs = new FileStream(strfilepath, FileMode.Open);
+                    rcgs = new FileStream(strfilepath, FileMode.Open, FileAccess.Read);
                     tutorial.Recogs WR_PB = tutorial.Recogs.ParseFrom(rcgs);
                     foreach (tutorial.Recogs.Types.WNRecog wr in WR_PB.WnrecogsList)
                     {
@@ -983,6 +1014,10 @@ namespace SOLTEREX
             }
             catch (Exception e)
             {
+                if (rcgs != null)
+                {
+                    rcgs.Close();
+                }
                 WSLog.WriteLog(m_enobj, "PB", LOG_LEVEL.CP_ERROR, e.Message);
                 return ePBCtrlReturn.PBCTRL_NOTFIND;
             }
