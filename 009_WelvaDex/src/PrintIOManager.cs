@@ -105,7 +105,7 @@ namespace WelvaDex
                 fixedPage.Child.UpdateLayout();  
                 try
                 {
-                    visualToDC.Write(fixedPage);
+                    visualToDC.Write(fixedPage.Child);
                     printSucc = true;
                 }
                 catch (Exception ex)
