@@ -989,7 +989,7 @@ namespace WelvaDex
 
                             if (this.WorldNote_PageIDs != null)
                             {
-                                if (WorldNote_PageIDs.guids.Count > 0)
+                                if (WorldNote_PageIDs.guids != null && WorldNote_PageIDs.guids.Count > 0)
                                 {
                                     m_opreateable.IsItemPasteable = true;
                                 }
