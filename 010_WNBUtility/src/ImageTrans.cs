@@ -58,7 +58,7 @@ namespace WNBUtility
             dWidth = 0; dHeight = 0;
             try
             {
-                FileStream fs = new FileStream(path, FileMode.Open);
+                FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read);
                 img.BeginInit();
                 img.StreamSource = fs;
                 // OnLoad decodes the whole file during EndInit, so the file can be closed right
