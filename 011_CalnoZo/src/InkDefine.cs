@@ -170,7 +170,7 @@ namespace CalnoZo
             double iBottom = double.MinValue;
 
             // A null stroke leaves the previous rectangle untouched rather than resetting it.
-            if (aStroke != null)
+            if (aStroke != null && aStroke.Points.Count > 0)
             {
                 PointCollection aLine = aStroke.Points;
 
