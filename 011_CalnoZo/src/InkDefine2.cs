@@ -75,7 +75,7 @@ namespace CalnoZo
             double iBottom = double.MinValue;
 
             // A null aStroke keeps the last rectangle.
-            if (aStroke != null)
+            if (aStroke != null && aStroke.Points.Count > 0)
             {
                 PointCollection aLine = aStroke.Points;
 
