@@ -175,6 +175,7 @@ namespace CalnoZo
             BuildMoveCorner(ref _crtAll, Cursors.Hand);
             
             _crtAll.DragDelta += _crtAll_DragDelta;
+            _crtAll.MouseDoubleClick += _crtAll_MouseDoubleClick;
             _crtBottomLeft.DragDelta += HandleBottomLeft;
             _crtBottomRight.DragDelta += HandleBottomRight;
             _crtTopLeft.DragDelta += HandleTopLeft;
@@ -460,12 +461,23 @@ namespace CalnoZo
         /// <returns></returns>
         public BitmapSource BpsCrop()
         {
-            // Same pixel arithmetic as GetCropRect. Returns null where that returns an empty rect.
+            // Same pixel arithmetic as GetCropRect, except that the offset is also cut off at the
+            // left and top edges. Returns null when nothing remains.
             Thickness margin = AdornerMargin();
             System.Windows.Rect rc = _prCropMask.RectInteriors;
             System.Drawing.Point ptCrop = UnitsToPx(rc.Width, rc.Height);
             System.Drawing.Point ptOffset = UnitsToPx(rc.Left + margin.Left, rc.Top + margin.Top);
             System.Drawing.Point ptElement = UnitsToPx(AdornedElement.RenderSize.Width + margin.Left, AdornedElement.RenderSize.Height + margin.Top);
+            if (ptOffset.X < 0)
+            {
+                ptCrop.X += ptOffset.X;
+                ptOffset.X = 0;
+            }
+            if (ptOffset.Y < 0)
+            {
+                ptCrop.Y += ptOffset.Y;
+                ptOffset.Y = 0;
+            }
             ptCrop.X = Math.Max(Math.Min(ptElement.X - ptOffset.X, ptCrop.X), 0);
             ptCrop.Y = Math.Max(Math.Min(ptElement.Y - ptOffset.Y, ptCrop.Y), 0);
             if (ptCrop.X == 0 || ptCrop.Y == 0)
@@ -504,7 +516,7 @@ namespace CalnoZo
             }            
             System.Windows.Rect rc = _prCropMask.RectInteriors;
             rc.Inflate(-20, -20);
-            crt = new MoveThumb((int)rc.Width, (int)rc.Height);
+            crt = new MoveThumb(rc.IsEmpty ? 0 : (int)rc.Width, rc.IsEmpty ? 0 : (int)rc.Height);
             crt.Cursor = crs;
             _cnvThumbs.Children.Add(crt);
         }
