@@ -382,15 +382,18 @@ namespace CalnoZo
                 // The Big, Small and Fit states are recorded at indices 0 to 2 but never restored,
                 // and those buttons are not disabled here, so zoom stays usable while the rest is
                 // locked.
-                this.btnEnableds.Add(BigBtn.IsEnabled);
-                this.btnEnableds.Add(SmallBtn.IsEnabled);
-                this.btnEnableds.Add(FitBtn.IsEnabled);
-                this.btnEnableds.Add(UndoBtn.IsEnabled);
-                this.btnEnableds.Add(RedoBtn.IsEnabled);
-                this.btnEnableds.Add(SaveBtn.IsEnabled);
-                this.btnEnableds.Add(HandBtn.IsEnabled);
-                this.btnEnableds.Add(ClearBtn.IsEnabled);
-                this.btnEnableds.Add(MousePenBtn.IsEnabled);
+                if (this.btnEnableds.Count == 0)
+                {
+                    this.btnEnableds.Add(BigBtn.IsEnabled);
+                    this.btnEnableds.Add(SmallBtn.IsEnabled);
+                    this.btnEnableds.Add(FitBtn.IsEnabled);
+                    this.btnEnableds.Add(UndoBtn.IsEnabled);
+                    this.btnEnableds.Add(RedoBtn.IsEnabled);
+                    this.btnEnableds.Add(SaveBtn.IsEnabled);
+                    this.btnEnableds.Add(HandBtn.IsEnabled);
+                    this.btnEnableds.Add(ClearBtn.IsEnabled);
+                    this.btnEnableds.Add(MousePenBtn.IsEnabled);
+                }
 
                 // PenBtn is neither recorded nor disabled, so the pen mode stays selectable during
                 // the lock.
@@ -404,8 +407,8 @@ namespace CalnoZo
             else
             {
                 // A restore only happens when exactly one snapshot of nine values was taken. A
-                // second disable without an enable in between leaves eighteen entries, so no later
-                // enable restores anything until ReInit clears the list.
+                // second disable without an enable in between keeps the first snapshot, so the
+                // next enable restores the states from before the first disable.
                 if (btnEnableds.Count == 9)
                 {
                     this.UndoBtn.IsEnabled = btnEnableds[3];
