@@ -2274,6 +2274,14 @@ namespace CalnoZo
                 aPoint.Y = aPoint.Y + m_FocusRgn.top;
             }
             #endregion
+            if (m_InkRgnWidth == 0)
+            {
+                aPoint.X = m_FocusRgn.left;
+            }
+            if (m_InkRgnHeight == 0)
+            {
+                aPoint.Y = m_FocusRgn.top;
+            }
 
         }
 
@@ -2640,6 +2648,7 @@ namespace CalnoZo
                 int iCount = m_DrawLines.Count;
                 if (iCount == 0)
                 {
+                    m_DrawPolylines.Clear();
                     return;
                 }
                 m_InkPolyline.Clear();
@@ -2775,6 +2784,7 @@ namespace CalnoZo
                     GetSystem().ShowMessageBox(GetString(MLG_CALNOZO.strID.ID_SAVE_UNSUCCESS), "WorldNote",
                                     MessageBoxButton.OK);
                     VirtualClose();
+                    return;
                 }
                 int j = 0;
                 int jCount = m_inkLines.Lines.Count;
