@@ -137,7 +137,7 @@ namespace CalnoZo
         {
             if (bAdd)
             {
-                m_AutoScrollHandle += new AutoScrollHandle(asHandle.Invoke);
+                m_AutoScrollHandle += asHandle;
                 return;
             }
 
@@ -835,7 +835,7 @@ namespace CalnoZo
             rc.Inflate(-20, -20);
 
             // Same 20 inset as ResetAllRect, truncated to int.
-            crt = new MoveThumb((int)rc.Width, (int)rc.Height);
+            crt = new MoveThumb(rc.IsEmpty ? 0 : (int)rc.Width, rc.IsEmpty ? 0 : (int)rc.Height);
             crt.Cursor = crs;
             _cnvThumbs.Children.Add(crt);
         }
