@@ -185,7 +185,7 @@ namespace CalnoZo
             ContextMenu = new ContextMenu();
             MenuItem _menuItem = new MenuItem();
             m_RunItem = _menuItem;
-            _menuItem.IsEnabled = false;
+            _menuItem.IsEnabled = m_HaveWrite;
             _menuItem.Header = GetString(MLG_CALNOZO.strID.ID_FINISH); //strID_FINISH
             _menuItem.Click += new RoutedEventHandler(OkItem_Click);
 
@@ -1161,6 +1161,7 @@ namespace CalnoZo
             // Releasing or leaving the canvas always clears the erase-drag flag, even when no
             // stroke was being drawn.
             m_bClearDown = false;
+            ImagePanel2.ReleaseMouseCapture();
             if (!m_bIsDraw)
                 return;
             if (m_RunMode != RunMode.MOUSEPEN)
@@ -1233,13 +1234,16 @@ namespace CalnoZo
             {
                 for (int index = 0; index < _iCount; index++)
                 {
-                    m_InkPolyline.Add(ImagePanel2.Children[index]);
+                    if (ImagePanel2.Children[index] != OKBtn && ImagePanel2.Children[index] != CancelBtn)
+                        m_InkPolyline.Add(ImagePanel2.Children[index]);
                 }
                 // Clearing the overlay also removes OKBtn and CancelBtn, which the constructor
-                // moved into ImagePanel2, and moves them onto ImagePanel with the strokes.
+                // moved into ImagePanel2, so they are added back to it and stay on top.
                 ImagePanel2.Children.Clear();
+                ImagePanel2.Children.Add(OKBtn);
+                ImagePanel2.Children.Add(CancelBtn);
 
-                for (int index = 0; index < _iCount; index++)
+                for (int index = 0; index < m_InkPolyline.Count; index++)
                 {
                     ImagePanel.Children.Add(m_InkPolyline[index]);
                 }
@@ -1674,6 +1678,7 @@ namespace CalnoZo
                 {
                     m_RunItem.IsEnabled = true;
                 }
+                OKBtn.IsEnabled = true;
                 SetClipColorWhite();
                 this._clp.HideBtn();
                 m_HaveWrite = true;
@@ -1682,7 +1687,7 @@ namespace CalnoZo
 
         /// <summary>
         /// Builds an empty, greyed adorner with no buttons, menu or scroll handlers. It is removed
-        /// by RemoveCropFromCur2, which leaves _clp set.
+        /// by RemoveCropFromCur2, which also clears _clp.
         /// </summary>
         public void AddCropToElement2(FrameworkElement fel)
         {
@@ -1708,7 +1713,11 @@ namespace CalnoZo
             if (null != _felCur)
             {
                 AdornerLayer _layer = AdornerLayer.GetAdornerLayer(_felCur);
-                _layer.Remove(_clp);
+                if (null != _clp)
+                {
+                    _layer.Remove(_clp);
+                    _clp = null;
+                }
             }
         }
         #endregion
