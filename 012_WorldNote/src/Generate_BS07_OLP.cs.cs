@@ -193,6 +193,7 @@ namespace WorldNote
             if (mGMyInks == null)
             {
                 GetSystem().WriteLog("WNPenWnd", WNBUtility.LOG_LEVEL.ERROR, "GetMyInk is null");
+                return;
             }
             mGMyInks.SetXYPosScale(this.Width - 75d, this.Height - PaintCanvas.Margin.Top - 100d, dPenRgnTop, dPenRgnLeft);
             jGJpgLib = GetSystem().GetJpgLib();
