@@ -836,14 +836,21 @@ namespace WorldNote
             vmNM.Visibility = Visibility.Visible;
             vmPages.Visibility = Visibility.Hidden;
 
-            // Only the pen view hides the main window, so it is restored just when leaving that
-            // mode. Leaving the ink editor for the note manager does not reach here, so the editor
-            // stays visible and the main window stays hidden.
+            // The pen view and the ink editor hide the main window, so it is restored when
+            // leaving either of those modes.
             if (m_CurrViewMode == ViewMode.VM_NotePen)
             {
                 if (this.m_PenView != null)
                 {
                     this.m_PenView.Hide();
+                }
+                this.Visibility = Visibility.Visible;
+            }
+            else if (m_CurrViewMode == ViewMode.VM_InkEdit)
+            {
+                if (this.m_InkEdit != null)
+                {
+                    this.m_InkEdit.Hide();
                 }
                 this.Visibility = Visibility.Visible;
             }
