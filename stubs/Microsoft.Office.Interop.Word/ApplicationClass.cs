@@ -1,5 +1,5 @@
 // Plain stand-in for Word (Office automation, a host program reached over COM): the CoClass behind
-// `new Application()` of the Word interfaces in 004_WNAIEFunc/src/Properties/WNAIEFunc.cs, compiled
+// `new Application()` of the Word interfaces in WNAIEFunc/src/Properties/WNAIEFunc.cs, compiled
 // into WNAIEFunc. Each document's text is taken and written as word<N>.txt into the folder that the
 // environment variable WORLDNOTE_WORD_OUT names. Without that setting Word is not installed: starting
 // it fails as COM does (class not registered).
