@@ -1,4 +1,4 @@
-// Plain stand-in for the recognition part of the Tablet PC SDK's Microsoft.Ink, as 007 ppRecog calls
+// Plain stand-in for the recognition part of the Tablet PC SDK's Microsoft.Ink, as Proto's ppRecog calls
 // it: one recognizer, for English (0x0409). A result is built from the strokes given: strokes whose
 // horizontal extents overlap make one group, and each group, left to right, is one placeholder
 // character; it has no other alternates.

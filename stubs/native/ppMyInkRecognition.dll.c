@@ -1,4 +1,4 @@
-/* Stands in for ppMyInkRecognition.dll, the native handwriting engine that 007 ppRecog calls.
+/* Stands in for ppMyInkRecognition.dll, the native handwriting engine that Proto's ppRecog calls.
    Plain stand-in: it loads and initialises, leaves ink order and points as they are, splits the
    points it is given into strokes, lines and characters (one box per group of overlapping
    strokes) and answers each character with a placeholder code. Points: a (-1,-1) or (-1,0)

@@ -12,7 +12,7 @@ namespace WorldNote.Tests
     // menu (WNAPage_ClientR) end in these parts of WNAIEFunc.
     public class DialogFuncTests : IDisposable
     {
-        private readonly string m_sDir = Path.Combine(Path.GetTempPath(), "wn004_" + Guid.NewGuid().ToString("N"));
+        private readonly string m_sDir = Path.Combine(Path.GetTempPath(), "wn-dialog-" + Guid.NewGuid().ToString("N"));
 
         public DialogFuncTests()
         {

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace WorldNote.Tests
 {
-    // The store side of 011's ink editor (CalnoZo.WNInkWnd, a WPF window), called as it calls it.
+    // The store side of the ink editor (CalnoZo.WNInkWnd, a WPF window), called as it calls it.
     [Collection("WNSystem")]
     public class InkEditTests
     {

@@ -25,7 +25,7 @@ namespace WorldNote.Tests
 
         private static string NewRoot()
         {
-            return Path.Combine(Path.GetTempPath(), "wn009_" + Guid.NewGuid().ToString("N")) + "/";
+            return Path.Combine(Path.GetTempPath(), "wn-" + Guid.NewGuid().ToString("N")) + "/";
         }
 
         // As WNSystem.Initial: the project makes its folders, then the store opens its DBFile\.

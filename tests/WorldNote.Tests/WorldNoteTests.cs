@@ -7,7 +7,7 @@ using Xunit;
 
 namespace WorldNote.Tests
 {
-    // The store side of 012's windows (RecogHistoryWnd, HistoryUIElement, WNPenWnd), called as
+    // The store side of WorldNote's windows (RecogHistoryWnd, HistoryUIElement, WNPenWnd), called as
     // they call it; the windows themselves are WPF.
     [Collection("WNSystem")]
     public class WorldNoteTests
