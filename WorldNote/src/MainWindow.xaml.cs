@@ -835,35 +835,22 @@ namespace WorldNote
         {
             vmNM.Visibility = Visibility.Visible;
             vmPages.Visibility = Visibility.Hidden;
-
-            // The pen view and the ink editor hide the main window, so it is restored when
-            // leaving either of those modes.
-            if (m_CurrViewMode == ViewMode.VM_NotePen)
-            {
-                if (this.m_PenView != null)
-                {
-                    this.m_PenView.Hide();
-                }
-                this.Visibility = Visibility.Visible;
-            }
-            else if (m_CurrViewMode == ViewMode.VM_InkEdit)
-            {
-                if (this.m_InkEdit != null)
-                {
-                    this.m_InkEdit.Hide();
-                }
-                this.Visibility = Visibility.Visible;
-            }
+            RestoreFromSeparateWindow();
         }
 
-        /// <summary>
-        /// Restores the main window when leaving either separate window, the pen view or the ink
-        /// editor.
-        /// </summary>
         private void ChangeToPages()
         {
             vmNM.Visibility = Visibility.Hidden;
             vmPages.Visibility = Visibility.Visible;
+            RestoreFromSeparateWindow();
+        }
+
+        /// <summary>
+        /// The pen view and the ink editor hide the main window, so it is restored when leaving
+        /// either of those modes.
+        /// </summary>
+        private void RestoreFromSeparateWindow()
+        {
             if (m_CurrViewMode == ViewMode.VM_NotePen)
             {
                 if (this.m_PenView != null)
