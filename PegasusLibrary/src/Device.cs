@@ -109,14 +109,6 @@ namespace Pegasus.Library
             return (ushort)(hi2 | wlow);
         }
 
-        private uint MakeLong(ushort LowWord, ushort HiWord)
-        {
-            ushort hi = Convert.ToUInt16(HiWord & 0xffff);
-            ushort lo = Convert.ToUInt16(LowWord & 0xffff);
-            uint hi2 = Convert.ToUInt32(hi) << 16;
-            return (uint)hi2 | lo;
-        }
-
         [ReadOnly(true)]
         [Category("Device Info")]
         [Description("Gets the device firmware version. Read Only.")]
