@@ -213,10 +213,10 @@ namespace TorviRa
             // ScrollBar
             if (myScrollView.ScrollableHeight != 0)
             {
-                // Dividing the viewport height by Zoom converts it to unscaled image units. For
-                // example, with a height of 600, Zoom 0.5 and a rect height of 400, Y = offset +
-                // 600 - 200.
-                rect.Y = myScrollView.VerticalOffset + (PageListView.ActualHeight / Zoom) / 2 - rect.Height /2;
+                // Dividing the offset and the viewport height by Zoom converts them to unscaled
+                // image units. For example, with an offset of 100, a height of 600, Zoom 0.5 and a
+                // rect height of 400, Y = 200 + 600 - 200.
+                rect.Y = myScrollView.VerticalOffset / Zoom + (PageListView.ActualHeight / Zoom) / 2 - rect.Height /2;
                                 
             }
             else
@@ -227,7 +227,7 @@ namespace TorviRa
 
             if (myScrollView.ScrollableWidth != 0)
             {
-                rect.X = myScrollView.HorizontalOffset + (PageListView.ActualWidth / Zoom) / 2 - rect.Width / 2;
+                rect.X = myScrollView.HorizontalOffset / Zoom + (PageListView.ActualWidth / Zoom) / 2 - rect.Width / 2;
             }
             else
             {

@@ -730,7 +730,7 @@ namespace WNAEdit
                                 {
                                     StringExtension stringTemp;
                                     stringTemp = new StringExtension();
-                                    stringTemp.Text = arrAAA[iCounT - 1 - iTempCount];
+                                    stringTemp.Text = arrAAA[iTempCount];
                                     SimulateTbString.Add(stringTemp);
                                 }
                                 this.SetRealIndex();
@@ -1074,7 +1074,7 @@ namespace WNAEdit
                     if ((iStart + 1) < (SimulateTbString.Count))
                     {
                         // Forward delete at a line break removes the "\r\n" pair together.
-                        if (iStart > 0 && SimulateTbString[iStart + 1].Text.ToString() == "\n")
+                        if (SimulateTbString[iStart + 1].Text.ToString() == "\n")
                         {
                             StringExtension stringTempA = SimulateTbString[iStart + 1];
                             StringExtension stringTempB = SimulateTbString[iStart];
@@ -1088,7 +1088,7 @@ namespace WNAEdit
                                 return;
                             }
                         }
-                        else if (iStart > 0)
+                        else
                         {
                             SimulateTbString.RemoveAt(iStart);
                             this.SetRealIndex();
@@ -1096,9 +1096,9 @@ namespace WNAEdit
                             return;
                         }
                     }
-                    else if (Tb_Edit.SelectionStart <= iTextLen && iStart > 0)
+                    else if (iStart < SimulateTbString.Count)
                     {
-                        SimulateTbString.RemoveAt(iStart - 1);
+                        SimulateTbString.RemoveAt(iStart);
                         this.SetRealIndex();
                         m_bIsNeedSave = true;
                         return;
@@ -1170,8 +1170,8 @@ namespace WNAEdit
                     }
                 }
 
-                // When the clipboard holds exactly the text of the last copy, the copied elements
-                // are reinserted. They keep their boxes and candidates. Any other text becomes
+                // When the clipboard holds exactly the text of the last copy, copies of the copied
+                // elements are inserted. They keep their boxes and candidates. Any other text becomes
                 // plain elements, one per code point.
                 if (strText.Equals(stringTemp))
                 {
@@ -1179,7 +1179,8 @@ namespace WNAEdit
                     {
                         // Inserting last to first at the same index leaves the pasted elements in
                         // their original order.
-                        SimulateTbString.Insert(iStart, m_LSSimulateTbStringCopy[m_LSSimulateTbStringCopy.Count - 1 - i]);
+                        StringExtension aCopy = m_LSSimulateTbStringCopy[m_LSSimulateTbStringCopy.Count - 1 - i];
+                        SimulateTbString.Insert(iStart, new StringExtension { Text = aCopy.Text, Position = aCopy.Position, CharCand = aCopy.CharCand == null ? null : (string[])aCopy.CharCand.Clone() });
                     }
 
                     m_bIsNeedSave = true;
@@ -1509,6 +1510,11 @@ namespace WNAEdit
         /// <returns></returns>
         private bool SaveEdit()
         {
+            if (m_Recog == null)
+            {
+                MessageBox.Show(Text["ID_WRITEFAIL"]);
+                return false;
+            }
             m_bIsNeedSave = false;
 
             m_Recog.Lines.Clear();

@@ -318,6 +318,7 @@ namespace WNAIEFunc
             {
                 ssss[k] = false;
             }
+            cErrCode = ObroTix.ppLibharuPDF.CnvErr.CNV_OK;
             if (bw != null)
             {
                 int iCount = 0;
@@ -509,7 +510,6 @@ namespace WNAIEFunc
                     }
                 }
             }
-            cErrCode = ObroTix.ppLibharuPDF.CnvErr.CNV_OK;
             // If a prompt suspended the worker, it keeps waiting here until the prompt is
             // answered.
             while (bw.IsSuspend == true)

@@ -790,6 +790,7 @@ namespace WNAIEFunc
             {
                 System.Threading.Thread.Sleep(55);
             }
+            bIsBreakLoop = true;
         }
         #endregion
 
@@ -1159,8 +1160,8 @@ namespace WNAIEFunc
                     m_bwImport.IsSuspend = false;
                     m_bwImport.IsCancel = true;
                     m_bwImport.CancelAsync();
-                    // This spins until the worker sets bIsBreakLoop. Only the cancel check in the
-                    // page loop sets it.
+                    // This spins until the worker sets bIsBreakLoop, at the cancel check in the
+                    // page loop or when it ends past the loop.
                     while (this.bIsBreakLoop != true)
                     {
                         System.Threading.Thread.Sleep(50);

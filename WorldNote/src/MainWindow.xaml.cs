@@ -68,10 +68,10 @@ namespace WorldNote
 
         public MainWindow()
         {
-            // Printing paper size in device units, used for both the FixedDocument page size and
-            // each page's image; the height is 3508 / 2480 ≈ 1.414 times the width.
-            m_PaperWidth = 2480;
-            m_PaperHeight = 3508;
+            // Printing paper size in 1/96-inch units (A4's 2480 x 3508 pixels at 300 dpi), used for
+            // both the FixedDocument page size and each page's image.
+            m_PaperWidth = 2480 * 96 / 300;
+            m_PaperHeight = 3508 * 96 / 300;
 
             m_Mlg = new MLG_MAINFRAME();
             m_System = new WNSystem();//init system
