@@ -1135,7 +1135,7 @@ namespace WNAIEFunc
         /// <summary>
         /// Closing while an import runs does not close at once. The worker is suspended and the
         /// user is asked to confirm. On "No" the previous status text comes back and the import
-        /// resumes. On "Yes" this handler blocks the UI thread until the page loop reports the
+        /// resumes. On "Yes" this handler blocks the UI thread until the worker reports the
         /// break, then removes the partial note and lets the close go on.
         /// </summary>
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
